@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder component; both Unity callbacks are empty.
+/// </summary>
+public class ComputerMapMarker : MonoBehaviour {
+
+    void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

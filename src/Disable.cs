@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Disable : MonoBehaviour {
+
+    /// <summary>
+    /// Deactivates this whole GameObject, children included.
+    /// </summary>
+    public void DisableBar() {
+        this.gameObject.SetActive(false);
+    }
+}
