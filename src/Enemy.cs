@@ -640,7 +640,7 @@ public class Enemy : MonoBehaviour
         if (other.tag == "Bullet")
         {
             Bullet bullet = other.gameObject.GetComponent<Bullet>();
-            if (bullet.bulletType == Bullet.BulletType.normalBullet || bullet.bulletType == Bullet.BulletType.sinBullet || bullet.bulletType == Bullet.BulletType.shotgunBullet)
+            if (bullet.bulletType == Bullet.BulletType.bullet || bullet.bulletType == Bullet.BulletType.sinBullet || bullet.bulletType == Bullet.BulletType.shotgunBullet)
             {
                 if(!invincible)
                 {

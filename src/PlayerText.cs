@@ -100,7 +100,7 @@ void Start()
             gunPhrase = false;
         }
 
-        if (attackController.IsEnemyAround == false || final == false)
+        if (attackController.IsEnemyAround == false && final == false)
         {
             // casualPhrase stays true once the idle schedule is set up, so this block runs once
             // rather than every frame. It runs again only after casualPhrase is cleared, which the

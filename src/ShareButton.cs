@@ -28,6 +28,7 @@ public class ShareButton : MonoBehaviour
     public void ClickShare()
     {
         SoundManager.instance.RandomizeSfx(buttonSound);
+        StartCoroutine(TakeSSAndShare());
     }
 
     /// <summary>
