@@ -170,8 +170,8 @@ namespace UnityEngine
 
         internal static void KeepAcrossScenes(Object target)
         {
-            var root = (target is Component c ? c.gameObject : (GameObject)target).transform.root.gameObject;
-            if (root.prefab || root.scene == null) return;
+            var root = target is Component c ? c.gameObject : (GameObject)target;
+            if (root.transform.parent != null || root.prefab || root.scene == null) return;
             root.scene.roots.Remove(root);
             root.scene = kept;
             kept.roots.Add(root);

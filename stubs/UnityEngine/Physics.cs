@@ -54,8 +54,9 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
+        public Vector2 offset;
         internal virtual float WorldRadius => 0f;
-        internal Vector2 Center => transform.position;
+        internal Vector2 Center => transform.TransformPoint(offset);
     }
 
     public class CircleCollider2D : Collider2D
@@ -93,6 +94,15 @@ namespace UnityEngine
     public static class Physics2D
     {
         internal static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        /// <summary>The layer collision matrix of the project's physics settings.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignored.Add(pair);
+            else ignored.Remove(pair);
+        }
 
         static List<Collider2D> Colliders(int layerMask) => Engine.LiveObjects()
             .Where(g => g.activeInHierarchy && (layerMask & 1 << g.layer) != 0)
@@ -146,7 +156,9 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     if (a.id > b.id) (a, b) = (b, a);
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlaps(a, b.Center, b.WorldRadius))
+                    int la = a.gameObject.layer, lb = b.gameObject.layer;
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && !ignored.Contains((Math.Min(la, lb), Math.Max(la, lb)))
+                        && Overlaps(a, b.Center, b.WorldRadius))
                         now.Add((a, b));
                 }
             foreach (var (a, b) in now)

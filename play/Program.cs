@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Starts the game and reads commands from standard input, one a line (see README.md).
+/// </summary>
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        Engine.SceneLoaded += name => Console.WriteLine("[scene] " + name);
+        var host = new GameHost(args.Length > 0 ? args[0] : null);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine("> " + line);
+            if (!host.Execute(line)) return;
+        }
+        Application.Quit();
+    }
+}
