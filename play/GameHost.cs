@@ -110,7 +110,7 @@ public class GameHost
         var player = Object.FindObjectOfType<PlayerController>();
         var inventory = Object.FindObjectOfType<InventoryManager>();
         if (player != null)
-            s.AppendLine($"player at {player.transform.position}  gun {inventory.activeGun} {inventory.gunNames[inventory.activeGun]}  speed {player.moveSpeed}");
+            s.AppendLine($"player at {player.transform.position}  gun {inventory.guns.FirstOrDefault(gun => gun.activeSelf)?.name}  speed {player.moveSpeed}");
         foreach (var e in Object.FindObjectsOfType<Enemy>())
             s.AppendLine($"enemy {e.name} {e.enemyType} at {e.transform.position}  health {e.healthPoints}{(e.isDead ? "  dead" : "")}");
         foreach (var c in Object.FindObjectsOfType<Companion>())

@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Starts the game and reads commands from standard input, one a line (see README.md).
+/// Starts the game and reads commands from standard input, one a line (see README.md). Optional
+/// arguments: the folder for saves, and a seed for the game's random numbers.
 /// </summary>
 public static class Program
 {
@@ -10,6 +11,7 @@ public static class Program
     {
         Engine.SceneLoaded += name => Console.WriteLine("[scene] " + name);
         var host = new GameHost(args.Length > 0 ? args[0] : null);
+        if (args.Length > 1) UnityEngine.Random.InitState(int.Parse(args[1]));
         string line;
         while ((line = Console.ReadLine()) != null)
         {
