@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Threading;
 
@@ -44,9 +45,9 @@ public static class AdSwitchServer
         form.TryGetValue("gameid", out var gameId);
         form.TryGetValue("platid", out var platId);
         var switches = JsonDocument.Parse(File.ReadAllText(switchesFile)).RootElement;
-        string reply = switches.TryGetProperty(gameId + "/" + platId, out var game) ? game.GetRawText() : "{\"status\":\"0\"}";
+        string reply = switches.TryGetProperty(gameId + "/" + platId, out var game) ? JsonSerializer.Serialize(game) : "{\"status\":\"0\"}";
         Console.WriteLine("Ad-switch server: " + body + " -> " + reply);
-        byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply));
+        byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply, new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         context.Response.ContentType = "application/json";
         context.Response.ContentLength64 = bytes.Length;
         context.Response.OutputStream.Write(bytes, 0, bytes.Length);
