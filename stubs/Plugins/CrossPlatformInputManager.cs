@@ -20,5 +20,12 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static bool GetButton(string name) => held.Contains(name);
 
         public static bool GetButtonDown(string name) => pressedFrame.TryGetValue(name, out var f) && f == Time.frameCount - 1;
+
+        /// <summary>Lets go of every button, for a fresh run (Engine.Reset).</summary>
+        internal static void Reset()
+        {
+            pressedFrame.Clear();
+            held.Clear();
+        }
     }
 }

@@ -1,0 +1,110 @@
+using System.Linq;
+using Localization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class CompanionTests : GameTest
+{
+    public CompanionTests() => EnterLevel();
+
+    static Companion Arbine => Find<Companion>();
+    static Transform Player => Find<PlayerController>().transform;
+    static string Line(string key) => Locale.CurrentLanguageStrings[key].Replace("\\n", "\n");
+    static string PlayerSays => Find<PlayerText>().GetComponent<TextMesh>().text;
+
+    /// <summary>Walks to the companion around the script trigger at -4,0 and calls it.</summary>
+    void CallArbine()
+    {
+        Walk(0, 1, 1f / 3, host);
+        Walk(-1, -0.3f / 7.6f, 7.6f / 6, host);
+        Do("press Iteract");
+    }
+
+    static Bullet EnemyShotAt(Vector3 at) => Object.Instantiate(Object.FindObjectsOfType<Enemy>().Single(e => e.name == "ShootingEnemy")
+        .GetComponentInChildren<EnemyGun>().projectileRB, at - new Vector3(0.5f, 0, 0), Quaternion.identity).GetComponent<Bullet>();
+
+    [Fact]
+    public void ACalledCompanionFollowsThePlayer()
+    {
+        CallArbine();
+        Assert.True(Arbine.readyToGo);
+        Assert.True(Control.companionsAvailable[0]);
+
+        Walk(1, 0, 2, host);
+        Do("wait 1.5");
+
+        Assert.InRange(Vector2.Distance(Arbine.transform.position, Player.position), 1.5f, 4.5f);
+    }
+
+    [Fact]
+    public void TheCompanionShootsEnemiesNearIt()
+    {
+        CallArbine();
+        var enemies = Object.FindObjectsOfType<Enemy>().ToList();
+        int health = enemies.Sum(e => e.healthPoints);
+
+        Walk(1, 0, 5.2f, host);
+        Do("wait 1");
+
+        Assert.True(enemies.Sum(e => e.healthPoints) < health || enemies.Any(e => e.isDead));
+    }
+
+    [Fact]
+    public void TheCompanionAnswersThePlayersDialogLine()
+    {
+        Object.FindObjectsOfType<ScriptTrigger>().Single().scriptTriggerNumber = 36;
+        Walk(-1, 0, 1, host);
+        Assert.Equal(Line("john_sc_36"), PlayerSays);
+
+        Do("click LevelManager.SkipPlayerText");
+
+        var text = Find<CompanionText>();
+        Assert.True(text.textComponent.enabled);
+        Assert.Equal(Line("comp_f_1"), text.GetComponent<TextMesh>().text);
+        Assert.Equal(0, Find<PlayerText>().dialog);
+    }
+
+    [Fact]
+    public void EnemyBulletsHurtTheCompanion()
+    {
+        var bullet = EnemyShotAt(Arbine.transform.position);
+        Engine.Frame();
+
+        Assert.Equal(2000 - bullet.HitPoints, Arbine.healthPoints);
+        Assert.Equal(Arbine.healthPoints, Control.compHealthPoints[0]);
+    }
+
+    [Fact]
+    public void ADeadCompanionLeavesABodyThePlayerCanTalkTo()
+    {
+        CallArbine();
+        Arbine.healthPoints = 2;
+        EnemyShotAt(Arbine.transform.position);
+        Engine.Frame();
+
+        Assert.True(Arbine.isDead);
+        Assert.False(Control.companionsAvailable[0]);
+        Assert.StartsWith("john_comp_died_", Locale.CurrentLanguageStrings.First(kv => kv.Value.Replace("\\n", "\n") == PlayerSays).Key);
+
+        Walk(1, 0, 0.5f, host);
+        Walk(-1, 0, 0.5f, host);
+        Assert.NotNull(Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == "Arrow(Clone)"));
+        Do("press Iteract");
+
+        Assert.StartsWith("john_comp_dead_", Locale.CurrentLanguageStrings.First(kv => kv.Value.Replace("\\n", "\n") == PlayerSays).Key);
+    }
+
+    [Fact]
+    public void ACalledCompanionComesAlongToTheNextLevel()
+    {
+        CallArbine();
+
+        SceneManager.LoadScene("Level3");
+        Do("wait 0.1");
+
+        Assert.True(Arbine.readyToGo);
+        Assert.InRange(Vector2.Distance(Arbine.transform.position, Player.position), 0f, 2.2f);
+    }
+}

@@ -1,0 +1,104 @@
+using System.IO;
+using System.Linq;
+using Localization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>The player's own lines (PlayerText).</summary>
+public class SpeechTests : GameTest
+{
+    static PlayerText Text => Find<PlayerText>();
+    static bool Shown => Text.textComponent.enabled;
+    static string Line(string key) => Locale.CurrentLanguageStrings[key].Replace("\\n", "\n");
+
+    /// <summary>The key of the line on show, if it is one of those starting with prefix.</summary>
+    static bool SaysOneOf(string prefix) =>
+        Shown && Locale.CurrentLanguageStrings.Keys.Any(k => k.StartsWith(prefix) && Line(k) == Text.GetComponent<TextMesh>().text);
+
+    [Fact]
+    public void WithNoEnemyAroundAnIdleLineComesNineSecondsIn()
+    {
+        EnterLevel();
+
+        Do("wait 8.7");
+        Assert.False(Shown);
+        Do("wait 0.5");
+
+        Assert.True(SaysOneOf("john_rd_"));
+    }
+
+    [Fact]
+    public void WhenHurtTheIdleLineIsAHurtOne()
+    {
+        Do("click MenuScreen.StartNewGame");
+        Control.healthPoints = 40;
+        SceneManager.LoadScene("Level2");
+
+        Do("wait 9.3");
+
+        Assert.True(SaysOneOf("john_hurt_"));
+    }
+
+    [Fact]
+    public void WithAnEnemyInRangeABattleLineComesThreeSecondsLater()
+    {
+        EnterLevel();
+        Do("stick 1 0");
+        while (!Find<AttackController>().IsEnemyAround) Engine.Frame();
+        Do("stick 0 0");
+
+        Do("wait 2.8");
+        Assert.False(Shown);
+        Do("wait 0.4");
+
+        Assert.True(SaysOneOf("john_bf_"));
+    }
+
+    [Fact]
+    public void WalkingOverAGunGivesAPickupLine()
+    {
+        EnterLevel();
+        var way = new Vector2(18, -6);
+        Walk(way.x / way.magnitude, way.y / way.magnitude, way.magnitude / 6, host);
+
+        Assert.True(SaysOneOf("john_gf_"));
+    }
+
+    [Fact]
+    public void AScriptTriggerSpeaksItsLineOnceForElevenSeconds()
+    {
+        EnterLevel();
+        var trigger = Find<ScriptTrigger>().gameObject;
+
+        Walk(-1, 0, 0.8f, host);
+        Assert.Equal(Line("john_sc_1"), Text.GetComponent<TextMesh>().text);
+        Assert.False(trigger.activeSelf);
+
+        Do("wait 10");
+        Assert.True(Shown);
+        Do("wait 1.2");
+        Assert.False(Shown);
+    }
+
+    [Fact]
+    public void TheCaptainsLogStartsTheFinalMonologueWhichEndsInTheCredits()
+    {
+        EnterLevel(17);
+        Walk(0, -1, 1.5f, host);
+        Walk(1, 0, 3.5f, host);
+        Walk(0, 1, 0.5f, host);
+        Do("press Iteract", "wait 7.7");
+        Assert.False(Shown);
+        Do("wait 0.5");
+        Assert.Equal(Line("john_sc_fin_1"), Text.GetComponent<TextMesh>().text);
+
+        Do("wait 56");
+        Assert.Equal("Level17", SceneManager.GetActiveScene().name);
+        Do("wait 1.2");
+
+        Assert.Equal("Credits", SceneManager.GetActiveScene().name);
+        Assert.False(File.Exists(dataPath + "/playerSettings.dat"));
+        Assert.True(Control.firstGameEver);
+    }
+}
