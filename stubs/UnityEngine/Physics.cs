@@ -19,8 +19,6 @@ namespace UnityEngine
         FreezeAll = 7
     }
 
-    public enum ForceMode2D { Force, Impulse }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
@@ -30,11 +28,7 @@ namespace UnityEngine
         Vector2 force;
         Vector2? moveTo;
 
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Force) force += f;
-            else velocity += f / mass;
-        }
+        public void AddForce(Vector2 f) => force += f;
 
         public void MovePosition(Vector2 position) => moveTo = position;
 

@@ -24,7 +24,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Space, Escape }
+    public enum KeyCode { Space, Escape }
 
     /// <summary>Reads a state that the host sets; a press is seen by GetButtonDown on exactly one frame.</summary>
     public static class Input
@@ -80,7 +80,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
 
     public enum SystemLanguage
     {
