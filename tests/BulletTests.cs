@@ -102,7 +102,7 @@ public class BulletTests : GameTest
     {
         Enemy("Captain").bossShield.SetActive(true);
         var intoWall = Shoot(PlayerGun(0), 9, -12);
-        var intoShield = Shoot(PlayerGun(0), 81.3f, 0, 180);
+        var intoShield = Shoot(PlayerGun(0), 80.8f, 0, 180);
         var intoTrigger = Shoot(PlayerGun(0), -4, 0);
 
         Engine.Frame();

@@ -26,11 +26,23 @@ public class EnemyTests : GameTest
     public void EnemiesChaseAndShootThePlayer()
     {
         Walk(1, 0, 4.4f, host);
-        Do("wait 3");
+        Do("wait 1");
 
         Assert.InRange(Enemy("WalkingEnemy").transform.position.x, 25f, 28f);
         Assert.Same(Player, Enemy("ShootingEnemy").GetComponentInChildren<EnemyAttackController>().targetPlayer);
         Assert.True(Control.healthPoints < 200);
+    }
+
+    [Fact]
+    public void AnEnemyThatReachesThePlayerStopsAtTheTouchAndCanBeShot()
+    {
+        var raycast = Enemy("RaycastEnemy").transform;
+        Player.position = raycast.position + new Vector3(0, 6, 0);
+        Do("wait 2");
+
+        Assert.InRange(Vector2.Distance(raycast.position, Player.position), 0.99f, 1.05f);
+        Do("hold Fire", "wait 2");
+        Assert.True(raycast.GetComponent<Enemy>().isDead);
     }
 
     [Fact]

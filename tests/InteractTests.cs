@@ -133,4 +133,19 @@ public class InteractTests : GameTest
         Assert.Equal("Locked", SoundManager.instance.efxSource.clip.name);
         Assert.True(Obj("Gate2").GetComponentInChildren<MeshRenderer>().enabled);
     }
+
+    [Fact]
+    public void AnUnlockedGateOpensWhileThePlayerIsNearAndShutsWhenHeLeaves()
+    {
+        var gate = Obj("Gate1");
+        gate.GetComponent<Gates>().gateLocked = false;
+
+        Use(9, -10.8f, press: false);
+        Do("wait 0.6");
+        Assert.Equal(("Untagged", 0), (gate.tag, gate.layer));
+
+        Use(9, -8, press: false);
+        Do("wait 0.6");
+        Assert.Equal(("Walls", Scenes.WallsLayer), (gate.tag, gate.layer));
+    }
 }

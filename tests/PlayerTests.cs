@@ -85,6 +85,24 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void AWalkingEnemyBesideThePlayerHitsHalfwayThroughEachOneSecondSwing()
+    {
+        var walker = Object.FindObjectsOfType<Enemy>().Single(e => e.name == "WalkingEnemy");
+        walker.transform.position = Player.transform.position + new Vector3(1.05f, 0, 0);
+        walker.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
+
+        Do("wait 0.45");
+        Assert.Equal(200, Control.healthPoints);
+        Do("wait 0.1");
+        int afterFirst = Control.healthPoints;
+        Assert.True(afterFirst < 200);
+        Do("wait 0.9");
+        Assert.Equal(afterFirst, Control.healthPoints);
+        Do("wait 0.1");
+        Assert.True(Control.healthPoints < afterFirst);
+    }
+
+    [Fact]
     public void AtZeroThePlayerDiesAndTheGameOverScreenOpensTwoToThreeSecondsLater()
     {
         var player = Player;

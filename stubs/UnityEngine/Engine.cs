@@ -98,6 +98,7 @@ namespace UnityEngine
             destroys.Clear();
             Errors.Clear();
             Physics2D.touching.Clear();
+            Animator.Reset();
             pendingScene = null;
             QuitRequested = false;
             Time.Reset();
@@ -121,6 +122,7 @@ namespace UnityEngine
                 RunStarts();
             }
             Broadcast("Update");
+            Animator.StepAll(Time.deltaTime);
             RunInvokes();
             RunCoroutines(false);
             RunCoroutines(true);
@@ -239,12 +241,12 @@ namespace UnityEngine
                 if (m.started && !m.destroyed && m.isActiveAndEnabled) Call(m, message);
         }
 
-        /// <summary>Sends a trigger message to every script on the object, as the engine does.</summary>
-        internal static void SendTrigger(GameObject go, string message, Collider2D other)
+        /// <summary>Sends a message (a trigger's, an animation event's) to every script on the object, as the engine does.</summary>
+        internal static void SendMessage(GameObject go, string message, params object[] args)
         {
             if (go.destroyed || !go.activeInHierarchy) return;
             foreach (var m in go.components.OfType<MonoBehaviour>().ToList())
-                if (m.awoken && !m.destroyed) Call(m, message, other);
+                if (m.awoken && !m.destroyed) Call(m, message, args);
         }
 
         static MethodInfo Find(Type type, string name, int argc)

@@ -1,5 +1,5 @@
 // Stand-in for the engine's plain 2D physics: rigidbodies moved by velocity, force and linear drag
-// (no gravity, no collision response), circle colliders, trigger messages, overlap and ray queries,
+// (no gravity), solid circles pushed apart without bounce, trigger messages, overlap and ray queries,
 // the layer table, and a nav agent that walks straight to its destination. Not the engine.
 using System;
 using System.Collections.Generic;
@@ -43,6 +43,18 @@ namespace UnityEngine
             if (moveTo.HasValue) { p.x = moveTo.Value.x; p.y = moveTo.Value.y; moveTo = null; }
             transform.position = new Vector3(p.x + velocity.x * dt, p.y + velocity.y * dt, p.z);
         }
+
+        /// <summary>Moves the body out of another one and drops its speed into it: no bounce.</summary>
+        internal void Push(Vector2 move)
+        {
+            transform.position += (Vector3)move;
+            Vector2 n = move.normalized;
+            float into = velocity.x * n.x + velocity.y * n.y;
+            if (into < 0) velocity -= n * into;
+        }
+
+        /// <summary>How far it gives way in a contact: 1/mass, none with its position frozen.</summary>
+        internal float Share => (constraints & RigidbodyConstraints2D.FreezePosition) == RigidbodyConstraints2D.FreezePosition ? 0 : 1 / mass;
     }
 
     public class Collider2D : Behaviour
@@ -134,15 +146,39 @@ namespace UnityEngine
             return best;
         }
 
-        /// <summary>One physics step: moves rigidbodies and nav agents, then sends trigger messages.</summary>
+        static bool Collide(Collider2D a, Collider2D b)
+        {
+            int la = a.gameObject.layer, lb = b.gameObject.layer;
+            return a.gameObject != b.gameObject && !ignored.Contains((Math.Min(la, lb), Math.Max(la, lb)));
+        }
+
+        /// <summary>
+        /// Pushes overlapping solid circles of different bodies apart along the line between their
+        /// centres, each by its share of the overlap; colliders with no body of their own don't move.
+        /// </summary>
+        static void Separate(List<Collider2D> solids)
+        {
+            for (int i = 0; i < solids.Count; i++)
+                for (int j = i + 1; j < solids.Count; j++)
+                {
+                    Collider2D a = solids[i], b = solids[j];
+                    Rigidbody2D ra = a.GetComponentInParent<Rigidbody2D>(), rb = b.GetComponentInParent<Rigidbody2D>();
+                    float wa = ra?.Share ?? 0, wb = rb?.Share ?? 0;
+                    Vector2 d = b.Center - a.Center;
+                    float overlap = a.WorldRadius + b.WorldRadius - d.magnitude;
+                    if (ra == rb || wa + wb == 0 || overlap <= 0 || !Collide(a, b)) continue;
+                    Vector2 n = d.magnitude > 0 ? d / d.magnitude : new Vector2(1, 0);
+                    if (wa > 0) ra.Push(n * -overlap * wa / (wa + wb));
+                    if (wb > 0) rb.Push(n * overlap * wb / (wa + wb));
+                }
+        }
+
+        /// <summary>One physics step: finds trigger contacts, moves rigidbodies and nav agents, separates solid circles, then sends trigger messages.</summary>
         internal static void Step(float dt)
         {
             var live = Engine.LiveObjects().Where(g => g.activeInHierarchy).ToList();
-            foreach (var agent in live.SelectMany(g => g.components.OfType<NavMeshAgent>()).Where(a => a.enabled).ToList())
-                agent.Step(dt);
-            foreach (var rb in live.SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
-                rb.Step(dt);
-
+            // As in the engine, contacts are found where things stand when the step begins, so a
+            // shot made inside a body touches it before it moves on.
             var colliders = live.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -150,21 +186,24 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     if (a.id > b.id) (a, b) = (b, a);
-                    int la = a.gameObject.layer, lb = b.gameObject.layer;
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && !ignored.Contains((Math.Min(la, lb), Math.Max(la, lb)))
-                        && Overlaps(a, b.Center, b.WorldRadius))
+                    if ((a.isTrigger || b.isTrigger) && Collide(a, b) && Overlaps(a, b.Center, b.WorldRadius))
                         now.Add((a, b));
                 }
+            foreach (var agent in live.SelectMany(g => g.components.OfType<NavMeshAgent>()).Where(a => a.enabled).ToList())
+                agent.Step(dt);
+            foreach (var rb in live.SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+                rb.Step(dt);
+            Separate(colliders.Where(c => !c.isTrigger).ToList());
             foreach (var (a, b) in now)
             {
                 string message = touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
-                if (a.enabled && b.enabled) Engine.SendTrigger(a.gameObject, message, b);
-                if (a.enabled && b.enabled) Engine.SendTrigger(b.gameObject, message, a);
+                if (a.enabled && b.enabled) Engine.SendMessage(a.gameObject, message, b);
+                if (a.enabled && b.enabled) Engine.SendMessage(b.gameObject, message, a);
             }
             foreach (var (a, b) in touching.Where(p => !now.Contains(p)).ToList())
             {
-                Engine.SendTrigger(a.gameObject, "OnTriggerExit2D", b);
-                Engine.SendTrigger(b.gameObject, "OnTriggerExit2D", a);
+                Engine.SendMessage(a.gameObject, "OnTriggerExit2D", b);
+                Engine.SendMessage(b.gameObject, "OnTriggerExit2D", a);
             }
             touching.Clear();
             touching.UnionWith(now);

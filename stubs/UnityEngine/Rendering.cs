@@ -1,7 +1,7 @@
 // Stand-in for the engine's rendering, animation and audio components as data only: they hold the
 // values scripts set and nothing is drawn or heard. Animator records the state last played and its
-// parameters; AudioSource reports isPlaying for its clip's length. Texture2D encodes a real PNG of a
-// blank screen buffer. Not the engine.
+// parameters, and sends the events its clips carry as the scene gives them; AudioSource reports
+// isPlaying for its clip's length. Texture2D encodes a real PNG of a blank screen buffer. Not the engine.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,11 +68,78 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => floats[name] = value;
         public void SetTrigger(string name) => triggers.Add(name);
 
+        class Clip
+        {
+            public float loop, time;
+            public bool held, playing;
+            public List<(float time, string method)> events = new List<(float, string)>();
+        }
+
+        static readonly List<Animator> withEvents = new List<Animator>();
+        Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
+
+        /// <summary>
+        /// An event of a clip, as the editor's animation window sets it: the clip is named by what
+        /// plays it, a state, a bool, a float above 0.1 or, after "!", a bool turning off. It starts
+        /// when that begins to hold and stops when it no longer does; at the event's time it sends
+        /// the method to the object's scripts, again each cycle if the clip loops.
+        /// </summary>
+        public void AddEvent(string clip, float time, string method, float loop = 0)
+        {
+            if (!clips.TryGetValue(clip, out var c)) clips[clip] = c = new Clip { loop = loop, held = Holds(clip) };
+            c.events.Add((time, method));
+            if (!withEvents.Contains(this)) withEvents.Add(this);
+        }
+
+        bool Holds(string clip)
+        {
+            if (clip.StartsWith("!")) return !Holds(clip.Substring(1));
+            if (bools.TryGetValue(clip, out var b)) return b;
+            return floats.TryGetValue(clip, out var f) ? f > 0.1f : state == clip;
+        }
+
+        /// <summary>Plays the clips of every live animator that has events, after the scripts' Update.</summary>
+        internal static void StepAll(float dt)
+        {
+            withEvents.RemoveAll(a => a.destroyed);
+            foreach (var a in withEvents.ToList())
+                if (a.isActiveAndEnabled && !a.gameObject.prefab)
+                    foreach (var c in a.clips.ToList())
+                        a.Step(c.Key, c.Value, dt);
+        }
+
+        void Step(string name, Clip c, float dt)
+        {
+            bool held = Holds(name);
+            if (held && !c.held) (c.playing, c.time) = (true, 0);
+            c.held = held;
+            c.playing &= held;
+            if (!c.playing || dt <= 0) return;
+            float from = c.time;
+            c.time += dt;
+            Send(c, from, c.time);
+            if (c.loop > 0 && c.time >= c.loop)
+            {
+                c.time -= c.loop;
+                Send(c, 0, c.time);
+            }
+        }
+
+        void Send(Clip c, float from, float to)
+        {
+            foreach (var (time, method) in c.events)
+                if (time >= from && time < to) Engine.SendMessage(gameObject, method);
+        }
+
+        internal static void Reset() => withEvents.Clear();
+
         internal override void OnCloned()
         {
             bools = new Dictionary<string, bool>(bools);
             floats = new Dictionary<string, float>(floats);
             triggers = new HashSet<string>(triggers);
+            clips = clips.ToDictionary(c => c.Key, c => new Clip { loop = c.Value.loop, held = c.Value.held, events = c.Value.events });
+            if (clips.Count > 0) withEvents.Add(this);
         }
     }
 
