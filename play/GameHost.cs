@@ -12,7 +12,8 @@ using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// Does the engine player's part: registers the scenes, loads MainMenu, tells the game it was
-/// resumed, as phones do at start, and runs frames of 1/30 s between typed commands.
+/// resumed, as phones do at start, and runs frames of 1/30 s between typed commands. Before the next command,
+/// the scripts awoken so far, a newly loaded scene's too, have run Start, as a player can't tap sooner.
 /// </summary>
 public class GameHost
 {
@@ -26,6 +27,7 @@ public class GameHost
         SceneManager.LoadScene("MainMenu");
         Engine.Frame();
         Engine.SendApplicationPause(false);
+        Engine.RunStarts();
     }
 
     /// <summary>Carries out one command line; false once the game has quit.</summary>
@@ -42,12 +44,13 @@ public class GameHost
             case "release": Press(arg, false, true); break;
             case "key": Input.PressKey(Enum.Parse<KeyCode>(arg)); break;
             case "stick": Stick(Number(arg), Number(words[2])); break;
-            case "wait": Engine.Run(Number(arg)); return !Engine.QuitRequested;
+            case "wait": Engine.Run(Number(arg)); Engine.RunStarts(); return !Engine.QuitRequested;
             case "state": Console.Write(State()); return true;
             case "quit": Application.Quit(); return false;
             default: Console.WriteLine("unknown command: " + line); return true;
         }
         Engine.Frame();
+        Engine.RunStarts();
         return !Engine.QuitRequested;
     }
 

@@ -78,6 +78,17 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void ANewlyLoadedMenuHasStartedBeforeTheNextClick()
+    {
+        Do("click MenuScreen.Options");
+        Assert.Equal("OptionsMenuAppear", State("OptionsBar"));
+
+        EnterLevel();
+        Do("click PauseScreen.YesToMenu", "click MenuScreen.Options");
+        Assert.Equal("OptionsMenuAppear", State("OptionsBar"));
+    }
+
+    [Fact]
     public void PanelsSwitchAndThePointsAreShown()
     {
         Control.xPoints = 1234;

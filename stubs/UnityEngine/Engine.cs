@@ -223,7 +223,8 @@ namespace UnityEngine
                 }
         }
 
-        static void RunStarts()
+        /// <summary>Calls Start on awoken scripts not yet started; the host also calls it after each command.</summary>
+        public static void RunStarts()
         {
             foreach (var m in behaviours.ToList())
                 if (!m.started && m.awoken && !m.destroyed && m.isActiveAndEnabled)
