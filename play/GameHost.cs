@@ -56,9 +56,17 @@ public class GameHost
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    /// <summary>Calls a public handler on the active component of that type, as a button does.</summary>
+    /// <summary>Presses the active on-screen button of that name, as a tap does, or, for Type.Method, calls a
+    /// public handler on the active component of that type, as a button does.</summary>
     void Click(string target, string arg)
     {
+        if (!target.Contains('.'))
+        {
+            var button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == target && b.enabled && b.interactable);
+            if (button == null) Console.WriteLine("nothing to click: " + target);
+            else button.onClick.Invoke();
+            return;
+        }
         var parts = target.Split('.');
         var type = typeof(GlobalControl).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]);
         var component = type == null ? null : Object.FindObjectsOfType<Component>().FirstOrDefault(c => type.IsInstanceOfType(c));

@@ -31,6 +31,18 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
+    public void ClickCloseHidesTheTutorialBringsBackTheControlsAndResumes()
+    {
+        EnterLevel(1);
+        Do("wait 2.1", "click Close");
+
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Shown("TutorialHolder"));
+        foreach (var control in new[] { "PauseButton", "FireButton", "Joystick", "ShieldButton", "GunInventoryButton" })
+            Assert.True(Shown(control), control);
+    }
+
+    [Fact]
     public void OtherLevelsHaveNoTutorial()
     {
         EnterLevel(2);
