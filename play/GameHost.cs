@@ -111,6 +111,9 @@ public class GameHost
         stick.OnDrag(new PointerEventData { position = centre + new Vector2(x, y) * stick.radius });
     }
 
+    static readonly string[] Panels = { "OptionsBar", "ShopBar", "DonateBar", "ResetWindow", "PauseButtons", "QuestionToMenu", "HealBar",
+        "RateUsBar", "GameOverButtons", "ShopPanel", "TopUpPanel", "TutorialHolder" };
+
     public static string State()
     {
         var s = new StringBuilder();
@@ -130,6 +133,19 @@ public class GameHost
             s.AppendLine($"text {t.name}: {t.text.Replace("\n", " ")}");
         foreach (var t in Object.FindObjectsOfType<TextMesh>().Where(t => t.GetComponent<MeshRenderer>()?.enabled == true && !string.IsNullOrEmpty(t.text)))
             s.AppendLine($"says {t.transform.root.name}: {t.text.Replace("\n", " ")}");
+        var used = typeof(IteractController).GetField("hasBeenUsed", BindingFlags.NonPublic | BindingFlags.Instance);
+        foreach (var i in Object.FindObjectsOfType<IteractController>())
+            s.AppendLine($"object {i.name} {i.iteractObject} at {i.transform.position}{((bool)used.GetValue(i) || !i.enabled ? "  used" : "")}");
+        foreach (var t in Object.FindObjectsOfType<Transform>().Where(t => t.name == "LockerItem(Clone)"))
+            s.AppendLine($"item {t.name} at {t.position}");
+        foreach (var gate in Object.FindObjectsOfType<Gates>())
+            s.AppendLine($"gate {gate.name} {(gate.gateLocked ? "locked" : "unlocked")} {(gate.GetComponent<Animator>().GetBool("isOpened") ? "open" : "shut")}");
+        foreach (var e in Object.FindObjectsOfType<Enemy>().Where(e => e.enemyType == Enemy.EnemyType.bossCaptain))
+            s.AppendLine($"boss {e.name} gun {e.bossGuns.FirstOrDefault(gun => gun.activeSelf)?.name}  shield {(e.bossShield.activeSelf ? "up" : "down")}");
+        // A panel is open while active and, if it slides, slid in.
+        foreach (var t in Object.FindObjectsOfType<Transform>().Where(t => Panels.Contains(t.name)
+            && new[] { null, "PauseBtnMoveDown", "OptionsAppear", "OptionsMenuAppear" }.Contains(t.GetComponent<Animator>()?.state)))
+            s.AppendLine("panel " + t.name);
         return s.ToString();
     }
 }

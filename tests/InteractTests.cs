@@ -133,4 +133,21 @@ public class InteractTests : GameTest
         Assert.Equal("Locked", SoundManager.instance.efxSource.clip.name);
         Assert.True(Obj("Gate2").GetComponentInChildren<MeshRenderer>().enabled);
     }
+
+    [Fact]
+    public void StateShowsUsedObjectsDroppedItemsGatesTheBossAndOpenPanels()
+    {
+        Use(0, -6);
+        Use(9, -6);
+        var state = GameHost.State();
+        Assert.Contains("object Locker locker at (0.00, -6.00, 0.00)  used\n", state);
+        Assert.Contains("object Box box at (3.00, -6.00, 0.00)\n", state);
+        Assert.Contains("item LockerItem(Clone) at (0.00, -6.00, 0.00)\n", state);
+        Assert.Contains("gate Gate1 unlocked shut\ngate Gate2 locked shut\n", state);
+        Assert.Contains("boss Captain gun BossGun0  shield down\n", state);
+        Assert.DoesNotContain("panel ", state);
+
+        Do("press Pause");
+        Assert.Contains("panel PauseButtons\n", GameHost.State());
+    }
 }
