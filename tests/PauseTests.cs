@@ -52,7 +52,7 @@ public class PauseTests : GameTest
 
         Assert.Equal(150, Control.healthPoints);
         Assert.Equal(199, Control.xPoints);
-        Assert.True(Pause.options.buttonDescription.activeSelf);
+        Assert.True(Pause.options.buttonDescription.activeInHierarchy);
         Assert.Equal(Locale.CurrentLanguageStrings["no_points"].Replace("\\n", "\n"), Pause.options.buttonDescription.GetComponent<Text>().text);
     }
 
