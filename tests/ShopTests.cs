@@ -105,4 +105,16 @@ public class ShopTests : GameTest
         Assert.Equal("PauseBtnMoveUp", panel.state);
         Assert.Equal("PauseBtnMoveDown", Obj("ShopPanel").GetComponent<Animator>().state);
     }
+
+    [Fact]
+    public void EachGunIsSoldUnderItsOwnName()
+    {
+        OpenShop(2000);
+        foreach (var name in new[] { "Shotgun", "Laser", "Light Shotgun", "Flak Cannon" })
+        {
+            Do("click GunShopScreen.SelectNextGun", "click GunShopScreen.GetGun");
+            Assert.Equal(name, Label("GunName"));
+            Assert.Equal(name.Replace(" ", ""), Inventory.guns.Single(gun => gun.activeSelf).name);
+        }
+    }
 }
