@@ -12,7 +12,8 @@ using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// Does the engine player's part: registers the scenes, loads MainMenu, tells the game it was
-/// resumed, as phones do at start, and runs frames of 1/30 s between typed commands.
+/// resumed, as phones do at start, and runs frames of 1/30 s between typed commands. Before the next command,
+/// the scripts awoken so far, a newly loaded scene's too, have run Start, as a player can't tap sooner.
 /// </summary>
 public class GameHost
 {
@@ -26,6 +27,7 @@ public class GameHost
         SceneManager.LoadScene("MainMenu");
         Engine.Frame();
         Engine.SendApplicationPause(false);
+        Engine.RunStarts();
     }
 
     /// <summary>Carries out one command line; false once the game has quit.</summary>
@@ -42,20 +44,29 @@ public class GameHost
             case "release": Press(arg, false, true); break;
             case "key": Input.PressKey(Enum.Parse<KeyCode>(arg)); break;
             case "stick": Stick(Number(arg), Number(words[2])); break;
-            case "wait": Engine.Run(Number(arg)); return !Engine.QuitRequested;
+            case "wait": Engine.Run(Number(arg)); Engine.RunStarts(); return !Engine.QuitRequested;
             case "state": Console.Write(State()); return true;
             case "quit": Application.Quit(); return false;
             default: Console.WriteLine("unknown command: " + line); return true;
         }
         Engine.Frame();
+        Engine.RunStarts();
         return !Engine.QuitRequested;
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    /// <summary>Calls a public handler on the active component of that type, as a button does.</summary>
+    /// <summary>Presses the active on-screen button of that name, as a tap does, or, for Type.Method, calls a
+    /// public handler on the active component of that type, as a button does.</summary>
     void Click(string target, string arg)
     {
+        if (!target.Contains('.'))
+        {
+            var button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == target && b.enabled && b.interactable);
+            if (button == null) Console.WriteLine("nothing to click: " + target);
+            else button.onClick.Invoke();
+            return;
+        }
         var parts = target.Split('.');
         var type = typeof(GlobalControl).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]);
         var component = type == null ? null : Object.FindObjectsOfType<Component>().FirstOrDefault(c => type.IsInstanceOfType(c));
@@ -100,6 +111,9 @@ public class GameHost
         stick.OnDrag(new PointerEventData { position = centre + new Vector2(x, y) * stick.radius });
     }
 
+    static readonly string[] Panels = { "OptionsBar", "ShopBar", "DonateBar", "ResetWindow", "PauseButtons", "QuestionToMenu", "HealBar",
+        "RateUsBar", "GameOverButtons", "ShopPanel", "TopUpPanel", "TutorialHolder" };
+
     public static string State()
     {
         var s = new StringBuilder();
@@ -119,6 +133,19 @@ public class GameHost
             s.AppendLine($"text {t.name}: {t.text.Replace("\n", " ")}");
         foreach (var t in Object.FindObjectsOfType<TextMesh>().Where(t => t.GetComponent<MeshRenderer>()?.enabled == true && !string.IsNullOrEmpty(t.text)))
             s.AppendLine($"says {t.transform.root.name}: {t.text.Replace("\n", " ")}");
+        var used = typeof(IteractController).GetField("hasBeenUsed", BindingFlags.NonPublic | BindingFlags.Instance);
+        foreach (var i in Object.FindObjectsOfType<IteractController>())
+            s.AppendLine($"object {i.name} {i.iteractObject} at {i.transform.position}{((bool)used.GetValue(i) || !i.enabled ? "  used" : "")}");
+        foreach (var t in Object.FindObjectsOfType<Transform>().Where(t => t.name == "LockerItem(Clone)"))
+            s.AppendLine($"item {t.name} at {t.position}");
+        foreach (var gate in Object.FindObjectsOfType<Gates>())
+            s.AppendLine($"gate {gate.name} {(gate.gateLocked ? "locked" : "unlocked")} {(gate.tag == "Walls" ? "shut" : "open")}");
+        foreach (var e in Object.FindObjectsOfType<Enemy>().Where(e => e.enemyType == Enemy.EnemyType.bossCaptain))
+            s.AppendLine($"boss {e.name} gun {e.bossGuns.FirstOrDefault(gun => gun.activeSelf)?.name}  shield {(e.bossShield.activeSelf ? "up" : "down")}");
+        // A panel is open while active and, if it slides, slid in.
+        foreach (var t in Object.FindObjectsOfType<Transform>().Where(t => Panels.Contains(t.name)
+            && new[] { null, "PauseBtnMoveDown", "OptionsAppear", "OptionsMenuAppear" }.Contains(t.GetComponent<Animator>()?.state)))
+            s.AppendLine("panel " + t.name);
         return s.ToString();
     }
 }
