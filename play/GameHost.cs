@@ -12,8 +12,9 @@ using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// Does the engine player's part: registers the scenes, loads MainMenu, tells the game it was
-/// resumed, as phones do at start, and runs frames of 1/30 s between typed commands. Before the next command,
-/// the scripts awoken so far, a newly loaded scene's too, have run Start, as a player can't tap sooner.
+/// resumed, as phones do at start, and runs frames of 1/30 s between typed commands. Before the next
+/// command, the scripts awoken so far, a newly loaded scene's too, have run Start, as a player can't
+/// tap sooner.
 /// </summary>
 public class GameHost
 {
@@ -56,8 +57,10 @@ public class GameHost
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    /// <summary>Presses the active on-screen button of that name, as a tap does, or, for Type.Method, calls a
-    /// public handler on the active component of that type, as a button does.</summary>
+    /// <summary>
+    /// Presses the active on-screen button of that name, as a tap does, or, for Type.Method, calls a
+    /// public handler on the active component of that type, as a button does.
+    /// </summary>
     void Click(string target, string arg)
     {
         if (!target.Contains('.'))

@@ -242,7 +242,10 @@ namespace UnityEngine
                 if (m.started && !m.destroyed && m.isActiveAndEnabled) Call(m, message);
         }
 
-        /// <summary>Sends a message (a trigger's, an animation event's) to every script on the object, as the engine does.</summary>
+        /// <summary>
+        /// Sends a message (a trigger's, an animation event's) to every script on the object, as the
+        /// engine does.
+        /// </summary>
         internal static void SendMessage(GameObject go, string message, params object[] args)
         {
             if (go.destroyed || !go.activeInHierarchy) return;

@@ -173,7 +173,10 @@ namespace UnityEngine
                 }
         }
 
-        /// <summary>One physics step: finds trigger contacts, moves rigidbodies and nav agents, separates solid circles, then sends trigger messages.</summary>
+        /// <summary>
+        /// One physics step: finds trigger contacts, moves rigidbodies and nav agents, separates solid
+        /// circles, then sends trigger messages.
+        /// </summary>
         internal static void Step(float dt)
         {
             var live = Engine.LiveObjects().Where(g => g.activeInHierarchy).ToList();

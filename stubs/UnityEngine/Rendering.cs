@@ -104,7 +104,7 @@ namespace UnityEngine
             withEvents.RemoveAll(a => a.destroyed);
             foreach (var a in withEvents.ToList())
                 if (a.isActiveAndEnabled && !a.gameObject.prefab)
-                    foreach (var c in a.clips.ToList())
+                    foreach (var c in a.clips)
                         a.Step(c.Key, c.Value, dt);
         }
 
