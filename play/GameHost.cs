@@ -138,7 +138,7 @@ public class GameHost
             s.AppendLine($"says {t.transform.root.name}: {t.text.Replace("\n", " ")}");
         var used = typeof(IteractController).GetField("hasBeenUsed", BindingFlags.NonPublic | BindingFlags.Instance);
         foreach (var i in Object.FindObjectsOfType<IteractController>())
-            s.AppendLine($"object {i.name} {i.iteractObject} at {i.transform.position}{((bool)used.GetValue(i) || !i.enabled ? "  used" : "")}");
+            s.AppendLine($"object {i.name} {i.iteractObject} at {i.transform.position}{(i.enabled ? "" : "  off")}{((bool)used.GetValue(i) ? "  used" : "")}");
         foreach (var t in Object.FindObjectsOfType<Transform>().Where(t => t.name == "LockerItem(Clone)"))
             s.AppendLine($"item {t.name} at {t.position}");
         foreach (var gate in Object.FindObjectsOfType<Gates>())

@@ -82,13 +82,17 @@ public class SpeechTests : GameTest
     }
 
     [Fact]
-    public void TheCaptainsLogStartsTheFinalMonologueWhichEndsInTheCredits()
+    public void TheCaptainsLogStartsTheFinalMonologueOnceTheCaptainIsDeadWhichEndsInTheCredits()
     {
         EnterLevel(17);
         Walk(0, -1, 1.5f, host);
         Walk(1, 0, 3.5f, host);
         Walk(0, 1, 0.5f, host);
-        Do("press Iteract", "wait 7.7");
+        Do("press Iteract", "wait 8.5");
+        Assert.False(SaysOneOf("john_sc_fin_"));
+
+        Object.FindObjectsOfType<Enemy>().Single(e => e.name == "Captain").EnemyHit(2500);
+        Do("wait 0.1", "press Iteract", "wait 7.7");
         Assert.False(Shown);
         Do("wait 0.5");
         Assert.Equal(Line("john_sc_fin_1"), Text.GetComponent<TextMesh>().text);
