@@ -9,7 +9,6 @@ public class BulletTests : GameTest
     public BulletTests() => EnterLevel();
 
     static Rigidbody2D PlayerGun(int i) => Find<InventoryManager>().guns[i].GetComponent<Gun>().projectileRB;
-    static Enemy Enemy(string name) => Object.FindObjectsOfType<Enemy>().Single(e => e.name == name);
     static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
     static float Angle(Vector2 v) => (float)(Math.Atan2(v.y, v.x) * 180 / Math.PI);
 

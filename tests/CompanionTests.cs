@@ -22,7 +22,7 @@ public class CompanionTests : GameTest
         Do("press Iteract");
     }
 
-    static Bullet EnemyShotAt(Vector3 at) => Object.Instantiate(Object.FindObjectsOfType<Enemy>().Single(e => e.name == "ShootingEnemy")
+    static Bullet EnemyShotAt(Vector3 at) => Object.Instantiate(Enemy("ShootingEnemy")
         .GetComponentInChildren<EnemyGun>().projectileRB, at - new Vector3(0.5f, 0, 0), Quaternion.identity).GetComponent<Bullet>();
 
     [Fact]

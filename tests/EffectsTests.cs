@@ -7,7 +7,6 @@ using Object = UnityEngine.Object;
 public class EffectsTests : GameTest
 {
     static PlayerController Player => Find<PlayerController>();
-    static Enemy EnemyNamed(string name) => Object.FindObjectsOfType<Enemy>().Single(e => e.name == name);
     static int Clones(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name + "(Clone)");
 
     [Fact]
@@ -41,8 +40,8 @@ public class EffectsTests : GameTest
     public void AnExplosionHurtsAndPushesOnlyWhatNoWallHides()
     {
         EnterLevel(2);
-        var open = EnemyNamed("ShootingEnemy");
-        var hidden = EnemyNamed("RandomEnemy");
+        var open = Enemy("ShootingEnemy");
+        var hidden = Enemy("RandomEnemy");
         int openHealth = open.healthPoints, hiddenHealth = hidden.healthPoints;
         var wall = new GameObject("Wall") { layer = Scenes.WallsLayer };
         wall.transform.position = new Vector3(34, -1, 0);

@@ -8,7 +8,6 @@ public class EnemyTests : GameTest
 {
     public EnemyTests() => EnterLevel();
 
-    static Enemy Enemy(string name) => Object.FindObjectsOfType<Enemy>().Single(e => e.name == name);
     static Transform Player => Find<PlayerController>().transform;
     static Rigidbody2D Pistol => Find<InventoryManager>().guns[0].GetComponent<Gun>().projectileRB;
     static Rigidbody2D GunOf(string enemy) => Enemy(enemy).GetComponentInChildren<EnemyGun>().projectileRB;

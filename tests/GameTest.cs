@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using com.unity3d.player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -34,6 +35,8 @@ public abstract class GameTest : IDisposable
     protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
     protected static GlobalControl Control => GlobalControl.control;
+
+    protected static Enemy Enemy(string name) => Object.FindObjectsOfType<Enemy>().Single(e => e.name == name);
 
     /// <summary>A new game, then the level of that number, as the level before it would load it.</summary>
     protected void EnterLevel(int number = 2)

@@ -16,7 +16,7 @@ public class PlayerTests : GameTest
     /// <summary>A shot of that enemy's gun, fired from half a unit west of the player.</summary>
     static Bullet ShotFrom(string enemy)
     {
-        var gun = Object.FindObjectsOfType<Enemy>().Single(e => e.name == enemy).GetComponentInChildren<EnemyGun>();
+        var gun = Enemy(enemy).GetComponentInChildren<EnemyGun>();
         var bullet = Object.Instantiate(gun.projectileRB, Player.transform.position - new Vector3(0.5f, 0, 0), Quaternion.identity);
         Engine.Frame();
         return bullet.GetComponent<Bullet>();
@@ -87,7 +87,7 @@ public class PlayerTests : GameTest
     [Fact]
     public void AWalkingEnemyBesideThePlayerHitsHalfwayThroughEachOneSecondSwing()
     {
-        var walker = Object.FindObjectsOfType<Enemy>().Single(e => e.name == "WalkingEnemy");
+        var walker = Enemy("WalkingEnemy");
         walker.transform.position = Player.transform.position + new Vector3(1.05f, 0, 0);
         walker.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
 

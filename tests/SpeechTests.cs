@@ -91,7 +91,7 @@ public class SpeechTests : GameTest
         Do("press Iteract", "wait 8.5");
         Assert.False(SaysOneOf("john_sc_fin_"));
 
-        Object.FindObjectsOfType<Enemy>().Single(e => e.name == "Captain").EnemyHit(2500);
+        Enemy("Captain").EnemyHit(2500);
         Do("wait 0.1", "press Iteract", "wait 7.7");
         Assert.False(Shown);
         Do("wait 0.5");
