@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using LitJson;
 using Newtonsoft.Json;
@@ -19,6 +20,10 @@ public class AdsManagerInfo : MonoBehaviour
     private bool hasInit;
 
     private event Action onRewardedSuccessful;
+
+    // The Java side answers on its own thread; its messages wait here until Update hands them on
+    // on the main thread.
+    public readonly ConcurrentQueue<string> javaMessages = new ConcurrentQueue<string>();
 
     private void Awake()
     {
@@ -149,6 +154,11 @@ public class AdsManagerInfo : MonoBehaviour
     }
     private void Update()
     {
+        string message;
+        while (javaMessages.TryDequeue(out message))
+        {
+            ReceiveJavaMessage(message);
+        }
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             Application.Quit();
@@ -235,8 +245,8 @@ public class AdsManagerInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// Called from the Java side through ExActivityListener. A non-numeric cmd makes int.Parse
-    /// throw, and null JSON is logged and ignored.
+    /// Called by Update for each message the Java side sent through ExActivityListener. A
+    /// non-numeric cmd makes int.Parse throw, and null JSON is logged and ignored.
     /// </summary>
     public void ReceiveJavaMessage(string mes)
     {
@@ -300,6 +310,6 @@ public class ExActivityListener : AndroidJavaProxy
         Debug.Log("==============" + ss);
         // This relies on Instance already being set, which Awake does before it registers this
         // listener.
-        AdsManagerInfo.Instance.ReceiveJavaMessage(ss);
+        AdsManagerInfo.Instance.javaMessages.Enqueue(ss);
     }
 }

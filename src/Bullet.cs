@@ -63,11 +63,6 @@ public class Bullet : MonoBehaviour
     public GameObject[] hazards;
     public GameObject explosionVFX;
     public float maxLaserSize;
-    void Awake()
-    {
-        // The projectile survives scene loads until its own Destroy call removes it.
-        DontDestroyOnLoad(this.gameObject);
-    }
     void Start()
     {
         // The int overload excludes maxHitPoints, so damage ranges from min to max minus one.
@@ -374,6 +369,11 @@ public class Bullet : MonoBehaviour
     IEnumerator ChangeDirection()
     {
         yield return new WaitForSeconds(0.2f);
+        // A target destroyed during the wait gives no nudge.
+        if (currentTarget == null)
+        {
+            yield break;
+        }
         // The nudge is small, 0.6% of projectileSpeed, and the rocket is then turned to face its
         // new velocity.
         myRB.AddForce((currentTarget.position - transform.position).normalized * projectileSpeed * 0.006f);

@@ -25,11 +25,10 @@ public class CameraControl : MonoBehaviour
         attackController = FindObjectOfType<AttackController>();
         targets = FindObjectsOfType<Target>();
 
-        // companion starts null and nothing assigns it earlier, so this block does not run here,
-        // and companionTarget stays null as well.
+        // A level without an active companion leaves companion and companionTarget null.
+        companion = FindObjectOfType<Companion>();
         if (companion != null)
         {
-            companion = FindObjectOfType<Companion>();
             companionTarget = companion.GetComponent<Target>();
         }
 

@@ -174,11 +174,12 @@ public class Companion : MonoBehaviour
     void Update()
     {
 
-        // Until readyToGo, the body is frozen completely; afterwards only rotation stays locked.
+        // Until readyToGo, the body is frozen completely; afterwards only rotation stays locked,
+        // until Die freezes its position.
         if (readyToGo == false)
         {
             gameObject.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
-        } else
+        } else if (!isDead)
         {
             gameObject.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
         }

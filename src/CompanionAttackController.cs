@@ -56,11 +56,13 @@ public class CompanionAttackController : MonoBehaviour
                 {
                     distance = curDistance;
                     targetEnemy = target.transform;
-
-                    // Called for each new closest candidate, so the final call aims at the nearest
-                    // enemy.
-                    gunMoveInEnemyDir();
                 }
+            }
+
+            // Aims once, at the nearest enemy, when one was found this frame.
+            if (distance < Mathf.Infinity)
+            {
+                gunMoveInEnemyDir();
             }
         }
         else

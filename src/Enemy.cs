@@ -178,9 +178,6 @@ public class Enemy : MonoBehaviour
                         }
                         enemySoundPlayed = true;
                     }
-                    // The flag is reset on the same frame it is set, so the only gate on the sound
-                    // is whether the enemy sound source is already playing.
-                    enemySoundPlayed = false;
                 }
                 if (creatureType == CreatureType.robot)
                 {
@@ -192,7 +189,6 @@ public class Enemy : MonoBehaviour
                         }
                         enemySoundPlayed = true;
                     }
-                    enemySoundPlayed = false;
                 }
             }
             // Once the player is seen the radius drops to 20, overriding the inspector value and
@@ -215,10 +211,7 @@ public class Enemy : MonoBehaviour
                         // Force grows with the offset vector's length, not a unit direction, so
                         // pushes far from the target are much stronger.
                         myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * enemySpeed);
-                        // nextTime advances by a fixed step from its previous value rather than
-                        // from Time.time, so after a long gap several pushes fire on consecutive
-                        // frames until it catches up.
-                        nextTime += 0.4f;
+                        nextTime = Time.time + 0.4f;
                     }
                 }
 
@@ -229,7 +222,7 @@ public class Enemy : MonoBehaviour
                     if (Time.time >= nextTime)
                     {
                         myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * -1 * enemySpeed);
-                        nextTime += 0.4f;
+                        nextTime = Time.time + 0.4f;
                     }
                 }
                 if (healthPoints < criticalHealthPoints)
@@ -290,7 +283,7 @@ public class Enemy : MonoBehaviour
                     {
                         Vector3 movement1 = Random.insideUnitSphere * 80;
                         myRB.AddForce((enemyAttackController.targetPlayer.position - movement1 - transform.position) * enemySpeed);
-                        nextTime += 0.35f;
+                        nextTime = Time.time + 0.35f;
                     }
 
                 }
@@ -298,7 +291,7 @@ public class Enemy : MonoBehaviour
                 {
                     Vector3 movement2 = Random.insideUnitSphere * 80;
                     myRB.AddForce((enemyAttackController.targetPlayer.position - movement2 - transform.position) * enemySpeed);
-                    nextTime += 0.35f;
+                    nextTime = Time.time + 0.35f;
                 }
                 if (distance > detectPlayerRadius)
                 {
@@ -320,7 +313,7 @@ public class Enemy : MonoBehaviour
                         movementPerSecond = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f));
                         // A new random drift direction is chosen at most about once per second
                         // while the boss is close.
-                        nextTime++;
+                        nextTime = Time.time + 1;
                     }
                     myRB.AddForce(movementPerSecond.normalized * enemySpeed);
                 }
@@ -344,9 +337,9 @@ public class Enemy : MonoBehaviour
                 // A path follower keeps an enormous radius so it stays on its route until the
                 // player gets within 10 units.
                 detectPlayerRadius = 510;
-                // Exact position equality is required to advance, so MoveTowards must land
-                // precisely on the waypoint before the index moves on.
-                if (transform.position != targetWayPoint[currentWayPoint].transform.position)
+                // Only x and y are compared, as the enemy keeps the depth Start gave it, so
+                // MoveTowards must land on the waypoint before the index moves on.
+                if ((Vector2)transform.position != (Vector2)targetWayPoint[currentWayPoint].transform.position)
                 {
                     Vector3 pos = Vector3.MoveTowards(transform.position, targetWayPoint[currentWayPoint].transform.position, enemySpeed * Time.deltaTime);
                     GetComponent<Rigidbody2D>().MovePosition(pos);
@@ -409,7 +402,7 @@ public class Enemy : MonoBehaviour
                         if (Time.time >= nextTime)
                         {
                             myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * enemySpeed);
-                            nextTime += 0.4f;
+                            nextTime = Time.time + 0.4f;
                         }
                     }
 
@@ -418,7 +411,7 @@ public class Enemy : MonoBehaviour
                         if (Time.time >= nextTime)
                         {
                             myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * -1 * enemySpeed);
-                            nextTime += 0.4f;
+                            nextTime = Time.time + 0.4f;
                         }
                     }
                     // Requires at least four entries in bossGuns, otherwise indexing throws.
@@ -451,7 +444,7 @@ public class Enemy : MonoBehaviour
                         if (Time.time >= nextTime)
                         {
                             myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * enemySpeed);
-                            nextTime += 0.4f;
+                            nextTime = Time.time + 0.4f;
                         }
                     }
 
@@ -460,7 +453,7 @@ public class Enemy : MonoBehaviour
                         if (Time.time >= nextTime)
                         {
                             myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * -1 * enemySpeed);
-                            nextTime += 0.4f;
+                            nextTime = Time.time + 0.4f;
                         }
                     }
                     bossGuns[0].SetActive(false);
@@ -485,7 +478,7 @@ public class Enemy : MonoBehaviour
                         if (Time.time >= nextTime)
                         {
                             myRB.AddForce((enemyAttackController.targetPlayer.position - movement3 - transform.position) * enemySpeed);
-                            nextTime += 0.35f;
+                            nextTime = Time.time + 0.35f;
                         }
                     }
 
@@ -494,7 +487,7 @@ public class Enemy : MonoBehaviour
                         if (Time.time >= nextTime)
                         {
                             myRB.AddForce((enemyAttackController.targetPlayer.position - movement3 - transform.position) * -1 * enemySpeed);
-                            nextTime += 0.35f;
+                            nextTime = Time.time + 0.35f;
                         }
                     }
                     if (enemySpawners != null && !spawned)
@@ -541,6 +534,11 @@ public class Enemy : MonoBehaviour
                 }
             }
 
+        }
+        else
+        {
+            // The sound plays once each time the player comes into range.
+            enemySoundPlayed = false;
         }
 
         if (!isDead)

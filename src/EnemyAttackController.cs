@@ -39,16 +39,17 @@ public class EnemyAttackController : MonoBehaviour
                 {
                     shortestDistance = distanceToPlayer;
                     targetPlayer = player.transform;
-                    // Aiming and firing happen whenever a closer target is found during the scan,
-                    // so earlier targets in the list can also be aimed at and fired on within one
-                    // frame.
-                    gunMoveInPlayerDir();
-                    if (Vector3.Distance(targetPlayer.position, transform.position) <= enemygunRangeRadius)
+                }
+            }
+            // Aims and fires once, at the nearest target, when one was found this frame.
+            if (shortestDistance < Mathf.Infinity)
+            {
+                gunMoveInPlayerDir();
+                if (Vector3.Distance(targetPlayer.position, transform.position) <= enemygunRangeRadius)
+                {
+                    if (targetPlayer.gameObject.activeSelf && GetComponentInChildren<EnemyGun>())
                     {
-                        if (targetPlayer.gameObject.activeSelf && GetComponentInChildren<EnemyGun>())
-                        {
-                            GetComponentInChildren<EnemyGun>().Fire();
-                        }
+                        GetComponentInChildren<EnemyGun>().Fire();
                     }
                 }
             }

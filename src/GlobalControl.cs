@@ -174,8 +174,8 @@ void OnApplicationPause(bool pause)
 {
     if(pause) 
     {
-        // Settings are reloaded from disk on both pause and resume.
-        LoadPointsAndGameSettings();
+        // Points and settings are saved on pause and reloaded from disk on resume.
+        SavePointsAndGameSettings();
     }else
     {
         LoadPointsAndGameSettings();

@@ -39,12 +39,12 @@ public class GunDescriptionPanel : MonoBehaviour {
             {
                 // Squared distance is enough for picking the nearest and avoids a square root.
                 float curDistance = (go.transform.position - position).sqrMagnitude;
-                if (curDistance < distance)
+                // Objects without a Gun are skipped, so after the loop the text shows the nearest
+                // object that has one.
+                if (curDistance < distance && go.GetComponent<Gun>() != null)
                 {
                     closestGun = go.transform;
                     distance = curDistance;
-                    // Text updates whenever a nearer candidate is found, so after the loop it
-                    // shows the nearest object that has a Gun.
                     if (closestGun.GetComponent<Gun>() != null)
                     {
                         Damage.text = closestGun.GetComponent<Gun>().bulletDamage.ToString();

@@ -10,8 +10,7 @@ public class HealthBar : MonoBehaviour {
     private Image filler;
     public float Value {
         set {
-            // Uses the MaxValue from the previous frame, since it is assigned after Value in
-            // Update. With MaxValue 0 the division gives infinity or NaN.
+            // Update assigns MaxValue first, so this frame's maximum is used.
             fillAmount = Map (value, 0, MaxValue, 0, 1); 
         }
     }
@@ -20,8 +19,8 @@ public class HealthBar : MonoBehaviour {
     void Update () {
         // Draws last frame's value before the new one is computed, so the bar lags one frame.
         HandleBar ();
-        Value = GlobalControl.control.healthPoints;
         MaxValue = GlobalControl.control.maxHealthPoints;
+        Value = GlobalControl.control.healthPoints;
     }
 
     private void HandleBar() {

@@ -98,6 +98,9 @@ public class InventoryManager : MonoBehaviour {
 			guns [0].SetActive (true);
 			guns [0].GetComponentInChildren<Gun> ().initializeGun ();
 			GlobalControl.control.gunsAvailable [whichGun] = false;
+			// Gun 0 is now the one in hand and the one the next Start restores.
+			activeGun = 0;
+			GlobalControl.control.activatedGun = 0;
 		} else {
 			guns [0].SetActive (true);
 			guns [whichGun].GetComponentInChildren<Gun> ().initializeGun ();

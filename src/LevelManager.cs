@@ -79,7 +79,7 @@ public class LevelManager : MonoBehaviour
 
 	private PlayerText playerText;
 
-	private CompanionText[] companionTexts;
+	private CompanionText[] companionTexts = new CompanionText[0];
 
 	public GameObject healthBar;
 
@@ -130,7 +130,6 @@ public class LevelManager : MonoBehaviour
 		// Requires exactly one PlayerController in the scene; everything below that reads player,
 		// playerText or attackController depends on it.
 		this.player = UnityEngine.Object.FindObjectOfType<PlayerController>();
-		this.levelStartPoint.transform.position = this.player.transform.position;
 		this.player.transform.position = this.levelStartPoint.transform.position;
 		this.levelName.gameObject.SetActive(true);
 		// The level title stays on screen for 7 seconds, then WaitToDeactivate hides it.

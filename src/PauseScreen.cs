@@ -63,6 +63,7 @@ public class PauseScreen : MonoBehaviour
     public AudioClip buttonSound;
 
     private bool healBarShowed;
+    private bool rateUsBarShowed;
 
     public GameObject gameOverScreen;
     public GameObject gunShopScreen;
@@ -101,7 +102,7 @@ public class PauseScreen : MonoBehaviour
 	void Update () 
     {
         // Keyboard and controller shortcuts are ignored while the game-over, tutorial or gun-shop
-        // screen owns the input.
+        // screen owns the input; Pause is also ignored while the rating prompt is up.
         if (Input.GetButtonDown("Heal") && gameOverScreen.GetComponent<GameOverScreen>().gameOverScreenActive == false 
             && tutorialScreen.GetComponent<Tutorial>().tutorialScreenActive == false && pausedScreenActive == false  
             && gunShop.gunShopBarShowed == false)
@@ -111,7 +112,7 @@ public class PauseScreen : MonoBehaviour
 
         if (Input.GetButtonDown("Pause") && gameOverScreen.GetComponent<GameOverScreen>().gameOverScreenActive == false 
             && tutorialScreen.GetComponent<Tutorial>().tutorialScreenActive == false && gunShop.gunShopBarShowed == false
-            && healScreenActive == false)
+            && healScreenActive == false && rateUsBarShowed == false)
         {
             // The Pause button toggles: timeScale 0 means a pause or heal overlay is up.
             if (Time.timeScale == 0)
@@ -500,6 +501,7 @@ public class PauseScreen : MonoBehaviour
 
         rateUsBar.SetActive(true);
         rateUsBarAnim.Play("PauseBtnMoveDown");
+        rateUsBarShowed = true;
 
         topAnim.Play("InGamBtnTopMoveUp");
         bottomAnim.Play("InGamBtnBottomMoveDown");

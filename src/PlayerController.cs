@@ -89,13 +89,14 @@ public class PlayerController : MonoBehaviour
 
             if (joystickNames.Length != 0)
             {
-                // Each entry overwrites the flag, so only the last name in the list decides it. An
-                // empty list leaves the previous value in place.
+                // The first named entry sets the flag and ends the scan; with no named entry it
+                // ends false. An empty list leaves the previous value in place.
                 for (int i = 0; i < joystickNames.Length; i++)
                 {
                     if (!string.IsNullOrEmpty(joystickNames[i]))
                     {
                         gamePadConnected = true;
+                        break;
                     }
                     else
                     {

@@ -1112,7 +1112,7 @@ void Start()
             button.enabled = false;
         }
         player.gameObject.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePosition;
-        player.gameObject.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
+        player.gameObject.GetComponent<Rigidbody2D>().constraints |= RigidbodyConstraints2D.FreezeRotation;
         // The joystick image is hidden only after the 8 s wait, while the panel animations start
         // at once.
         yield return new WaitForSeconds(8);
