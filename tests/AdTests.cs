@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using com.unity3d.player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -85,6 +86,22 @@ public class AdTests : GameTest
 
         AdsManagerInfo.Instance.ReceiveJavaMessage("{\"cmd\":\"6\",\"flag\":\"1\"}");
         Assert.Equal(1000, Control.xPoints);
+    }
+
+    [Fact]
+    public void AVideoRewardSentFromTheJavaThreadIsGrantedOnTheMainThreadAtTheNextFrame()
+    {
+        Do("wait 0.1");
+        int mainThread = Environment.CurrentManagedThreadId, grantedOn = 0;
+        AdsManagerInfo.Instance.PlayAdsVideo(() => grantedOn = Environment.CurrentManagedThreadId);
+
+        var javaThread = new Thread(() => new ExActivityListener().sendToUnity("{\"cmd\":\"6\",\"flag\":\"1\"}"));
+        javaThread.Start();
+        javaThread.Join();
+        Assert.Equal(0, grantedOn);
+        Engine.Frame();
+
+        Assert.Equal(mainThread, grantedOn);
     }
 
     [Fact]

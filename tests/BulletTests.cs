@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -24,6 +25,18 @@ public class BulletTests : GameTest
 
         Assert.True(bullet.GetComponent<Rigidbody2D>().velocity == new Vector2(0, 20));
         Assert.InRange(bullet.transform.position.y, 39f, 41f);
+    }
+
+    [Fact]
+    public void AShotStillFlyingIsGoneInTheNextLevel()
+    {
+        Shoot(PlayerGun(0), 0, 20, 90);
+        Do("wait 0.1");
+
+        SceneManager.LoadScene("Level2");
+        Do("wait 0.1");
+
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());
     }
 
     [Fact]

@@ -52,7 +52,21 @@ public class CompanionTests : GameTest
     }
 
     [Fact]
-    public void TheCompanionAnswersThePlayersDialogLine()
+    public void TheCompanionAimsAtTheNearestEnemyWhenAFartherOneIsListedFirst()
+    {
+        foreach (var enemy in Object.FindObjectsOfType<Enemy>()) enemy.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
+        Arbine.transform.position = new Vector3(34, 0.5f, 0);
+        var arm = Arbine.GetComponentInChildren<CompanionAttackController>();
+        arm.rotationSpeed = 10;
+
+        Do("wait 0.5");
+
+        Vector2 aim = arm.transform.right, toNearest = ((Vector2)(Enemy("ShootingEnemy").transform.position - arm.transform.position)).normalized;
+        Assert.True(aim.x * toNearest.x + aim.y * toNearest.y > 0.999f, $"aims {aim.x} {aim.y}, the nearest lies {toNearest.x} {toNearest.y}");
+    }
+
+    [Fact]
+    public void TheCompanionAnswersThePlayersDialogLineAndTheCameraEasesSlowerWhileItSpeaks()
     {
         Object.FindObjectsOfType<ScriptTrigger>().Single().scriptTriggerNumber = 36;
         Walk(-1, 0, 1, host);
@@ -64,6 +78,8 @@ public class CompanionTests : GameTest
         Assert.True(text.textComponent.enabled);
         Assert.Equal(Line("comp_f_1"), text.GetComponent<TextMesh>().text);
         Assert.Equal(0, Find<PlayerText>().dialog);
+        Do("wait 0.1");
+        Assert.Equal(5f, Find<CameraControl>().smoothing);
     }
 
     [Fact]

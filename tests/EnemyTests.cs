@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -42,6 +43,32 @@ public class EnemyTests : GameTest
         Assert.InRange(Vector2.Distance(raycast.position, Player.position), 0.99f, 1.05f);
         Do("hold Fire", "wait 2");
         Assert.True(raycast.GetComponent<Enemy>().isDead);
+    }
+
+    [Fact]
+    public void AShooterThatSeesThePlayerLateIsPushedOnceEachFourTenthsOfASecond()
+    {
+        Do("wait 20");
+        var shooter = Enemy("ShootingEnemy");
+        Player.position = shooter.transform.position - new Vector3(8, 0, 0);
+        Do("wait 1");
+
+        float nextPush = (float)typeof(Enemy).GetField("nextTime", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shooter);
+        Assert.InRange(nextPush - Time.time, -0.04f, 0.4f);
+    }
+
+    [Fact]
+    public void APathFollowerWalksFromWaypointToWaypoint()
+    {
+        foreach (var y in new[] { 4f, -4f }) new GameObject("WayPoint") { tag = "WayPoint" }.transform.position = new Vector3(20, y, 0);
+        var follower = Object.Instantiate(Enemy("WalkingEnemy").gameObject, new Vector3(20, 0, 0), Quaternion.identity).transform;
+        follower.GetComponent<Enemy>().enemyType = global::Enemy.EnemyType.followPathEnemy;
+
+        Do("wait 3");
+
+        // Up to the first waypoint, then back down toward the second.
+        Assert.InRange(follower.position.y, -1f, 3.5f);
+        Assert.Equal(20f, follower.position.x, 0.01f);
     }
 
     [Fact]

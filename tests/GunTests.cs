@@ -38,7 +38,7 @@ public class GunTests : GameTest
     }
 
     [Fact]
-    public void AGunBreaksOnItsLastShotAndThePistolTakesOver()
+    public void AGunBreaksOnItsLastShotAndThePistolTakesOverAlsoInTheNextLevel()
     {
         Control.gunsAvailable[1] = true;
         Do("press ChangeGun");
@@ -53,6 +53,11 @@ public class GunTests : GameTest
         Assert.True(Inventory.guns[0].activeSelf);
         Assert.False(Control.gunsAvailable[1]);
         Assert.Single(Object.FindObjectsOfType<TextMesh>(), t => t.name == "GunBrokeText(Clone)");
+
+        SceneManager.LoadScene("Level1");
+        Do("wait 0.1");
+        Assert.Equal(new[] { "Pistol" }, Inventory.guns.Where(g => g.activeSelf).Select(g => g.name));
+        Assert.False(Control.gunsAvailable[1]);
     }
 
     [Fact]

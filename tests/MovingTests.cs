@@ -70,7 +70,7 @@ public class MovingTests : GameTest
     public void AGamepadMovesThePlayerUnlessTheStickIsTouched()
     {
         EnterLevel(3);
-        Input.SetJoystickNames("pad");
+        Input.SetJoystickNames("pad", "");
         Input.SetAxis("Horizontal", 1);
         Do("wait 2.5");
         float x = Player.transform.position.x;

@@ -71,9 +71,13 @@ public class PauseTests : GameTest
     }
 
     [Fact]
-    public void RateUsNowLoadsTheNextLevelThreeSecondsLater()
+    public void TheRatingPromptIgnoresPauseAndRateUsNowLoadsTheNextLevelThreeSecondsLater()
     {
-        Do("press Pause", "click PauseScreen.RateUsMenu", "click PauseScreen.RateUsNow");
+        Do("press Pause", "click PauseScreen.RateUsMenu", "press Pause");
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal("PauseBtnMoveDown", Object.FindObjectsOfType<Animator>().Single(a => a.name == "RateUsBar").state);
+
+        Do("click PauseScreen.RateUsNow");
         Assert.Equal(1, Time.timeScale);
 
         Do("wait 2.8");

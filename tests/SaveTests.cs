@@ -77,6 +77,17 @@ public class SaveTests : GameTest
     }
 
     [Fact]
+    public void PointsEarnedSinceTheLastSaveAreSavedAndKeptWhenTheAppIsPaused()
+    {
+        Control.xPoints = 555;
+
+        Engine.SendApplicationPause(true);
+
+        Assert.Equal(555, Control.xPoints);
+        Assert.Contains("\"xPoints\":555", File.ReadAllText(dataPath + "/gameSettings.dat"));
+    }
+
+    [Fact]
     public void SettingsAreAppliedToTheEngineEveryFrame()
     {
         Control.qualityLevel = 1;

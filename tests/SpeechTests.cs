@@ -82,7 +82,7 @@ public class SpeechTests : GameTest
     }
 
     [Fact]
-    public void TheCaptainsLogStartsTheFinalMonologueOnceTheCaptainIsDeadWhichEndsInTheCredits()
+    public void TheCaptainsLogStartsTheFinalMonologueOnceTheCaptainIsDeadHoldingThePlayerStillAndEndingInTheCredits()
     {
         EnterLevel(17);
         Walk(0, -1, 1.5f, host);
@@ -92,7 +92,12 @@ public class SpeechTests : GameTest
         Assert.False(SaysOneOf("john_sc_fin_"));
 
         Enemy("Captain").EnemyHit(2500);
-        Do("wait 0.1", "press Iteract", "wait 7.7");
+        Do("wait 0.1", "press Iteract", "wait 0.1");
+        var player = Find<PlayerController>().transform;
+        var standing = player.position;
+        Walk(1, 0, 1, host);
+        Assert.Equal(standing, player.position);
+        Do("wait 6.6");
         Assert.False(Shown);
         Do("wait 0.5");
         Assert.Equal(Line("john_sc_fin_1"), Text.GetComponent<TextMesh>().text);
