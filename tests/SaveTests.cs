@@ -79,6 +79,7 @@ public class SaveTests : GameTest
     [Fact]
     public void PointsEarnedSinceTheLastSaveAreSavedAndKeptWhenTheAppIsPaused()
     {
+        Control.SavePointsAndGameSettings();
         Control.xPoints = 555;
 
         Engine.SendApplicationPause(true);
