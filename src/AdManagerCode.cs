@@ -21,8 +21,8 @@ public class AdsManagerInfo : MonoBehaviour
 
     private event Action onRewardedSuccessful;
 
-    // The Java side answers on its own thread; its messages wait here until Update hands them on
-    // on the main thread.
+    // The Java side answers on its own thread; its messages wait here until Update, on the main
+    // thread, hands them to ReceiveJavaMessage.
     public readonly ConcurrentQueue<string> javaMessages = new ConcurrentQueue<string>();
 
     private void Awake()
