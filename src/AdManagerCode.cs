@@ -56,9 +56,9 @@ public class AdsManagerInfo : MonoBehaviour
     public IEnumerator RequestServer()
     {
         WWWForm newForm = new WWWForm();
-        newForm.AddField("gameid", 1079);
-        newForm.AddField("platid", 1117);
-        newForm.AddField("versionnumber", 1100);
+        newForm.AddField("gameid", Const.GAME_ID);
+        newForm.AddField("platid", Const.PLAT_ID);
+        newForm.AddField("versionnumber", Const.VERSION_CODE);
         WWW www = new WWW("https://game.adswitch.example/s/SwitchingState.aspx", newForm);
         //等待网站返回消息，此处知道收到消息，下面的代码才会执行
         yield return www;
@@ -69,23 +69,23 @@ public class AdsManagerInfo : MonoBehaviour
             // The body is decoded twice: JSON.NET first unwraps a JSON string literal, then
             // LitJson parses the object text inside it. A body that is not a string literal fails
             // this cast.
-            string tt = (string) JsonConvert.DeserializeObject(resultData);
+            string innerJson = (string) JsonConvert.DeserializeObject(resultData);
 
-            JsonData s = LitJson.JsonMapper.ToObject(tt);
-            if (s.ContainsKey("status"))
+            JsonData reply = LitJson.JsonMapper.ToObject(innerJson);
+            if (reply.ContainsKey("status"))
             {
-                string ss = (string) s["status"];
+                string statusText = (string) reply["status"];
                 // status arrives as text, so it is read as a string before conversion; a numeric
                 // JSON value would fail the string cast.
-                int status = Convert.ToInt32(ss);
+                int status = Convert.ToInt32(statusText);
                 if (status == 1)
                 {
                     Const.adShow = true;
-                    if (s.ContainsKey("data"))
+                    if (reply.ContainsKey("data"))
                     {
                         // Round-tripping through ToJson gives a standalone JsonData so that
                         // ContainsKey can be used on the slot map.
-                        JsonData data = JsonMapper.ToObject(s["data"].ToJson());
+                        JsonData data = JsonMapper.ToObject(reply["data"].ToJson());
                         // Each slot key is optional; a missing slot keeps its previous Const
                         // value.
                         if (data.ContainsKey("1002"))
@@ -226,8 +226,7 @@ public class AdsManagerInfo : MonoBehaviour
     /// </summary>
     private void sendToNative(Dictionary<string, string> dic)
     {
-        var str = JsonConvert.SerializeObject(dic);
-        jo.Call("receiveUnityMessage", str);
+        jo.Call("receiveUnityMessage", JsonConvert.SerializeObject(dic));
     }
 
     /// <summary>
@@ -268,10 +267,10 @@ public class AdsManagerInfo : MonoBehaviour
                     break;
 
                 case (int) ReqCmd.adsVideoRsp:
-                    dic.TryGetValue("flag", out flag);
+                    dic.TryGetValue(Const.FLAG, out flag);
                     // Only the exact flag "1" counts as success; a missing flag leaves it null, so
                     // no reward is given.
-                    if (flag == "1") //成功
+                    if (flag == Const.FLAG_TRUE) //成功
                     {
                         ReceiveVideoReward();
                     }
@@ -281,8 +280,8 @@ public class AdsManagerInfo : MonoBehaviour
                 // Interstitial success also fires the stored callback, the same as a rewarded
                 // video.
                 case (int) ReqCmd.insertAdsRsp:
-                    dic.TryGetValue("flag", out flag);
-                    if (flag == "1") //成功
+                    dic.TryGetValue(Const.FLAG, out flag);
+                    if (flag == Const.FLAG_TRUE) //成功
                     {
                         ReceiveVideoReward();
                     }
@@ -305,11 +304,11 @@ public class ExActivityListener : AndroidJavaProxy
     {
     }
 
-    public void sendToUnity(string ss)
+    public void sendToUnity(string message)
     {
-        Debug.Log("==============" + ss);
+        Debug.Log("==============" + message);
         // This relies on Instance already being set, which Awake does before it registers this
         // listener.
-        AdsManagerInfo.Instance.javaMessages.Enqueue(ss);
+        AdsManagerInfo.Instance.javaMessages.Enqueue(message);
     }
 }
