@@ -40,7 +40,7 @@ public class PlayerText : MonoBehaviour
     /// <summary>
     /// Display time in seconds for the current line: 7, or 11 while scriptPhrase is set.
     /// </summary>
-    private int a;
+    private int displaySeconds;
     private LevelManager levelManager;
     public AudioClip finalShot;
     /// <summary>
@@ -69,7 +69,7 @@ void Start()
         levelManager = FindObjectOfType<LevelManager>();
         attackController = player.GetComponentInChildren<AttackController>();
         dialog = 0;
-        a = 7;
+        displaySeconds = 7;
     }
 
     void Update()
@@ -84,13 +84,13 @@ void Start()
         // where time reaches 7, or 11 for a script line.
         if(scriptPhrase)
         {
-            a = 11;
+            displaySeconds = 11;
         } else
         {
-            a = 7;
+            displaySeconds = 7;
         }
 
-        if (time >= a)
+        if (time >= displaySeconds)
         {
             // Clearing scriptPhrase and gunPhrase here lets the timed remarks and the rescheduling
             // checks in Update resume.
@@ -118,11 +118,11 @@ void Start()
                     // The first call comes 9 s after scheduling, then repeats at a fixed interval
                     // drawn once here. Random.Range with ints excludes the upper bound, so the
                     // interval is 45 to 64 s, and it is not redrawn between calls.
-                    InvokeRepeating("GeneratePhrase", 9f, (float)Random.Range(45, 65));
+                    InvokeRepeating("GeneratePhrase", 9f, Random.Range(45, 65));
                 }
                 else
                 {
-                    InvokeRepeating("TalkWhenUnhealthy", 9f, (float)Random.Range(45, 65));
+                    InvokeRepeating("TalkWhenUnhealthy", 9f, Random.Range(45, 65));
                 }
                 casualPhrase = true;
                 battlePhrase = false;
@@ -134,7 +134,7 @@ void Start()
             // The first battle line comes 3 s after scheduling, then every 25 to 44 s (integer
             // Random.Range, upper bound excluded). The interval is drawn once, when the schedule
             // is set up.
-            InvokeRepeating("GenerateBattlePhrase", 3f, (float)Random.Range(25, 45));
+            InvokeRepeating("GenerateBattlePhrase", 3f, Random.Range(25, 45));
             battlePhrase = true;
             casualPhrase = false;
         }
@@ -1138,8 +1138,8 @@ void Start()
         scriptPhrase = true;
         casualPhrase = false;
         battlePhrase = false;
-        // A script line stays up for 11 s (a = 11 in Update), and the next one comes after 12 s.
-        // The text is therefore hidden for about 1 s between monologue lines.
+        // A script line stays up for 11 s (displaySeconds = 11 in Update), and the next one comes
+        // after 12 s. The text is therefore hidden for about 1 s between monologue lines.
         yield return new WaitForSeconds(12);
         SoundManager.instance.RandomizePlayerSfx(player.speechSound);
         GetComponent<TextMesh>().color = new Color32(101, 255, 124, 225);
