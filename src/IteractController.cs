@@ -319,8 +319,7 @@ public class IteractController : MonoBehaviour
                 {
                     // Every gate whose gateNumber equals gateToOpen is unlocked and marked.
                     // Several doors can share a number, and if none matches, nothing unlocks.
-                    Gates[] gates2 = FindObjectsOfType<Gates>();
-                    foreach (Gates g in gates2)
+                    foreach (Gates g in FindObjectsOfType<Gates>())
                     {
                         if (g.gateNumber == gateToOpen)
                         {

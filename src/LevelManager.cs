@@ -106,10 +106,9 @@ public class LevelManager : MonoBehaviour
 			LocalizeBase.SetCurrentLanguage(Locale.PlayerLanguage);
 		}
 		this.textSkipButton.SetActive(false);
-		Scene activeScene = SceneManager.GetActiveScene();
 		// Records the active scene's name as the saved level before anything else, so the save
 		// points at this level even if loading stops partway.
-		GlobalControl.control.savedLevel = activeScene.name;
+		GlobalControl.control.savedLevel = SceneManager.GetActiveScene().name;
 		GlobalControl.control.Save();
 		GlobalControl.control.SavePointsAndGameSettings();
 		// Swaps to the ambient clip only when menu music is still playing; if the source is silent
@@ -690,8 +689,7 @@ public class LevelManager : MonoBehaviour
 			this.textSkipButton.SetActive(true);
 			// Child 0 of the text object is the anchor; its world position is converted to screen
 			// space because the button lives on the UI canvas.
-			Vector3 position = Camera.main.WorldToScreenPoint(this.playerText.transform.GetChild(0).transform.position);
-			this.textSkipButton.transform.position = position;
+			this.textSkipButton.transform.position = Camera.main.WorldToScreenPoint(this.playerText.transform.GetChild(0).transform.position);
 		}
 		foreach (CompanionText companionText in this.companionTexts)
 		{
@@ -702,8 +700,7 @@ public class LevelManager : MonoBehaviour
 				if (companionText.textComponent.enabled)
 				{
 					this.textSkipButton.SetActive(true);
-					Vector3 companionTextPosition = Camera.main.WorldToScreenPoint(companionText.transform.GetChild(0).transform.position);
-					this.textSkipButton.transform.position = companionTextPosition;
+					this.textSkipButton.transform.position = Camera.main.WorldToScreenPoint(companionText.transform.GetChild(0).transform.position);
 				}
 			}
 		}

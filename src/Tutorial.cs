@@ -27,11 +27,9 @@ public class Tutorial : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        var gameScene = SceneManager.GetActiveScene().buildIndex;
-
         // Only build index 2 counts down. With the default of 2 seconds, the overlay opens once,
         // about two seconds in, and tutorialPlayed keeps it from opening again.
-        if (gameScene == 2)
+        if (SceneManager.GetActiveScene().buildIndex == 2)
         {
             timeLeft -= Time.deltaTime;
             if (timeLeft < 0 && tutorialPlayed == false)
