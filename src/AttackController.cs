@@ -19,7 +19,7 @@ public class AttackController : MonoBehaviour
     /// True means ambient music is playing, so battle music starts once per entry into combat and
     /// ambient music resumes once when combat ends.
     /// </summary>
-    private bool musicStarted = true;
+    private bool ambientMusicPlaying = true;
     [HideInInspector]
     public bool IsEnemyAround;
     private GameObject[] enemyTargets;
@@ -43,11 +43,11 @@ public class AttackController : MonoBehaviour
         isBossAround = Physics2D.OverlapCircle(playerTransform.position, detectEnemyRadius, whatIsBoss);
         if (IsEnemyAround)
         {
-            if (musicStarted)
+            if (ambientMusicPlaying)
             {
                 SoundManager.instance.menuMusicSource.clip = SoundManager.instance.battleMusic[Random.Range(0, SoundManager.instance.battleMusic.Length)];
                 SoundManager.instance.menuMusicSource.Play();
-                musicStarted = false;
+                ambientMusicPlaying = false;
             }
             // The overlap check only gates this step; the search covers every "Enemy"-tagged
             // object in the scene, not just those inside the radius.
@@ -70,14 +70,14 @@ public class AttackController : MonoBehaviour
         }
         else
         {
-            if (!musicStarted)
+            if (!ambientMusicPlaying)
             {
-                if (!musicStarted)
+                if (!ambientMusicPlaying)
                 {
                     SoundManager.instance.menuMusicSource.clip = SoundManager.instance.ambientSound;
                 }
                 SoundManager.instance.menuMusicSource.Play();
-                musicStarted = true;
+                ambientMusicPlaying = true;
             }
 
             gunMove();
@@ -105,8 +105,7 @@ public class AttackController : MonoBehaviour
     }
     void gunMoveInEnemyDir()
     {
-        Vector2 targetDir = (targetEnemy.position - transform.position).normalized;
-        Vector2 moveDir = targetDir;
+        Vector2 moveDir = (targetEnemy.position - transform.position).normalized;
         if (moveDir != Vector2.zero)
         {
             float angle = Mathf.Atan2(moveDir.y, moveDir.x) * Mathf.Rad2Deg;

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 public class AutotypeText : MonoBehaviour {
 	
 
-	string myString;
+	string cinematicText;
 
 	// Use this for initialization
 	void Start () {
@@ -28,16 +28,16 @@ public class AutotypeText : MonoBehaviour {
 		{
             // Turns the literal two-character sequence \n in the localized text into real line
             // breaks.
-            myString = Localization.Locale.CurrentLanguageStrings["cinematic"].Replace("\\n", string.Empty + "\n");
+            cinematicText = Localization.Locale.CurrentLanguageStrings["cinematic"].Replace("\\n", string.Empty + "\n");
         }
         else
         {
-            myString = "Translation error 404";
+            cinematicText = "Translation error 404";
         }
 
 		
 
-		foreach (char letter in myString.ToCharArray()) 
+		foreach (char letter in cinematicText.ToCharArray()) 
 		{
 			gameObject.GetComponent<Text>().text += letter.ToString();
 			// At 0.07 s per character, about 300 characters fit in the 21 seconds before the level

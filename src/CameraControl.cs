@@ -13,7 +13,7 @@ public class CameraControl : MonoBehaviour
     private AttackController attackController;
     public float smoothing = 12f;
     public Vector3 targetPos;
-    private Vector3 screenShakeActive;
+    private Vector3 screenShakeOffset;
     private float screenShakeAmount;
     private float screenShakeDecay = 1.4f;
     private Companion companion;
@@ -93,17 +93,17 @@ public class CameraControl : MonoBehaviour
         {
             // Each step offsets by up to ±amount on x and y; a shake of 0.7 fades out after 0.7 /
             // 1.4 = 0.5 seconds of steps.
-            screenShakeActive = new Vector3(Random.Range(-screenShakeAmount, screenShakeAmount), Random.Range(-screenShakeAmount, screenShakeAmount), 0f);
+            screenShakeOffset = new Vector3(Random.Range(-screenShakeAmount, screenShakeAmount), Random.Range(-screenShakeAmount, screenShakeAmount), 0f);
 
             screenShakeAmount -= Time.deltaTime * screenShakeDecay;
         }
         else
         {
-            screenShakeActive = Vector3.zero;
+            screenShakeOffset = Vector3.zero;
         }
 
         // The shake offset is added on top of the eased position rather than replacing it.
-        transform.position += screenShakeActive;
+        transform.position += screenShakeOffset;
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public class ShareButton : MonoBehaviour
     public void ClickShare()
     {
         SoundManager.instance.RandomizeSfx(buttonSound);
-        StartCoroutine(TakeSSAndShare());
+        StartCoroutine(TakeScreenshotAndShare());
     }
 
     /// <summary>
@@ -36,7 +36,7 @@ public class ShareButton : MonoBehaviour
     /// restore both. That way only the saved image carries the logo, and the menu is left out of
     /// it.
     /// </summary>
-    IEnumerator TakeSSAndShare()
+    IEnumerator TakeScreenshotAndShare()
     {
 
         if (pauseScreen)
@@ -59,15 +59,15 @@ public class ShareButton : MonoBehaviour
         // incomplete buffer.
         yield return new WaitForEndOfFrame();
 
-        Texture2D ss = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
-        ss.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-        ss.Apply();
+        Texture2D screenshot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+        screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        screenshot.Apply();
 
         string filePath = Path.Combine(Application.temporaryCachePath, "Ailment_screenshot.png");
-        File.WriteAllBytes(filePath, ss.EncodeToPNG());
+        File.WriteAllBytes(filePath, screenshot.EncodeToPNG());
 
         // To avoid memory leaks
-        Destroy(ss);
+        Destroy(screenshot);
 
 
         new NativeShare().AddFile(filePath)
