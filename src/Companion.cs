@@ -41,7 +41,7 @@ public class Companion : MonoBehaviour
     private int whichCompanion;
     [SerializeField]
     private GameObject companionBody;
-    private int createOnce;
+    private int hitRoll;
     private PlayerText playerText;
     public AudioClip companionDie;
     private Vector3 offset;
@@ -327,9 +327,9 @@ public class Companion : MonoBehaviour
             {
                 // Random.Range(1, 4) returns 1 to 3, so these continuous bullets deal damage on
                 // about one hit in three.
-                createOnce = Random.Range(1, 4);
+                hitRoll = Random.Range(1, 4);
 
-                if (createOnce == 2)
+                if (hitRoll == 2)
                 {
                     hitCompanion(bullet.HitPoints);
                     GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;
@@ -374,9 +374,9 @@ public class Companion : MonoBehaviour
                 {
                     // Engineer boss bullets hit only when the roll of 1 to 9 equals 2, about one
                     // in nine, and never while the player's invincibility is on.
-                    createOnce = Random.Range(1, 10);
+                    hitRoll = Random.Range(1, 10);
 
-                    if (createOnce == 2)
+                    if (hitRoll == 2)
                     {
                         hitCompanion(bullet.HitPoints);
                         GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;

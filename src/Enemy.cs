@@ -58,7 +58,7 @@ public class Enemy : MonoBehaviour
     EnemyAttackController enemyAttackController;
     Companion companion;
     float nextTime;
-    int createOnce;
+    int hitRoll;
     public bool invincible;
     public GameObject shield;
     Vector3 movementPerSecond;
@@ -653,8 +653,8 @@ public class Enemy : MonoBehaviour
             {
                 // Railgun and flame shots land with only a one in three chance, as Range(1, 4)
                 // returns 1, 2 or 3.
-                createOnce = Random.Range(1, 4);
-                if (createOnce == 2 && !invincible)
+                hitRoll = Random.Range(1, 4);
+                if (hitRoll == 2 && !invincible)
                 {
                     EnemyHit(bullet.HitPoints);
                     GameObject hit = Instantiate(hitPoint, transform.position, transform.rotation);

@@ -15,7 +15,7 @@ public class PlayerController : MonoBehaviour
     public bool isDead;
     public GameObject hitPoint, PlayerDeathVFX;
 
-    private bool createdInstance = true;
+    private bool deathEffectPending = true;
 
     [HideInInspector]
     public bool canShoot;
@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour
 
     public GameObject firstAidPoint;
     public GameObject gunBrokeText;
-    private int createOnce;
+    private int hitRoll;
 
     public GameObject shield;
 
@@ -212,8 +212,8 @@ public class PlayerController : MonoBehaviour
             collider.enabled = false;
         }
 
-        // createdInstance ensures the death effect spawns only once, even if Die runs again.
-        if (createdInstance == true)
+        // deathEffectPending ensures the death effect spawns only once, even if Die runs again.
+        if (deathEffectPending == true)
         {
 
             GameObject go = Instantiate(PlayerDeathVFX, transform.position, transform.rotation);
@@ -233,7 +233,7 @@ public class PlayerController : MonoBehaviour
                 go.transform.localScale = new Vector3(1f, 1f, 1f);
 
             }
-            createdInstance = false;
+            deathEffectPending = false;
 
         }
         isDead = true;
@@ -323,9 +323,9 @@ public class PlayerController : MonoBehaviour
 
                 // Integer Random.Range excludes the upper bound, so this picks 1 to 3 and a
                 // railgun hit lands about one time in three.
-                createOnce = Random.Range(1, 4);
+                hitRoll = Random.Range(1, 4);
 
-                if (createOnce == 2)
+                if (hitRoll == 2)
                 {
                     if (GlobalControl.control.playerInvincibleOn == false)
                     {
@@ -365,9 +365,9 @@ public class PlayerController : MonoBehaviour
 
                     // Picks 1 to 9, so damage lands about one time in nine, while the slowdown
                     // applies on every hit.
-                    createOnce = Random.Range(1, 10);
+                    hitRoll = Random.Range(1, 10);
 
-                    if (createOnce == 2)
+                    if (hitRoll == 2)
                     {
 
                         hitPlayer(b.HitPoints);
@@ -386,9 +386,9 @@ public class PlayerController : MonoBehaviour
 
                 
 
-                createOnce = Random.Range(1, 4);
+                hitRoll = Random.Range(1, 4);
 
-                if (createOnce == 2)
+                if (hitRoll == 2)
                 {
 
                     if (GlobalControl.control.playerInvincibleOn == false)

@@ -11,7 +11,7 @@ public class Shield : MonoBehaviour
     private int startHealthPoints;
     private Animator anim;
     public GameObject hitPoint;
-    int createOnce;
+    int hitRoll;
 
     void Start()
     {
@@ -53,55 +53,55 @@ public class Shield : MonoBehaviour
 
         if (other.tag == "Bullet")
         {
-            Bullet target = other.gameObject.GetComponent<Bullet>();
+            Bullet bullet = other.gameObject.GetComponent<Bullet>();
             // Ordinary player bullets always damage the shield and are removed.
-            if (target.bulletType == Bullet.BulletType.bullet || target.bulletType == Bullet.BulletType.sinBullet || target.bulletType == Bullet.BulletType.shotgunBullet)
+            if (bullet.bulletType == Bullet.BulletType.bullet || bullet.bulletType == Bullet.BulletType.sinBullet || bullet.bulletType == Bullet.BulletType.shotgunBullet)
             {
-                ShieldHit(target.HitPoints);
+                ShieldHit(bullet.HitPoints);
 
                 GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 Destroy(other.gameObject);
             }
-            else if (target.bulletType == Bullet.BulletType.railgunBullet || target.bulletType == Bullet.BulletType.flameBullet)
+            else if (bullet.bulletType == Bullet.BulletType.railgunBullet || bullet.bulletType == Bullet.BulletType.flameBullet)
             {
 
                 // Integer Random.Range excludes its upper bound, so this picks 1 to 3 and damage
                 // lands one time in three. The bullet is destroyed either way.
-                createOnce = Random.Range(1, 4);
-                if (createOnce == 2)
+                hitRoll = Random.Range(1, 4);
+                if (hitRoll == 2)
                 {
-                    ShieldHit(target.HitPoints);
+                    ShieldHit(bullet.HitPoints);
                     GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                    getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                    getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
 
                 }
                 Destroy(other.gameObject);
 
             }
-            else if (target.bulletType == Bullet.BulletType.beamBullet)
+            else if (bullet.bulletType == Bullet.BulletType.beamBullet)
             {
-                ShieldHit(target.HitPoints);
+                ShieldHit(bullet.HitPoints);
                 GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 // Beams are not destroyed. Turning off their collider keeps a single beam from
                 // damaging the shield again on a later trigger entry.
-                target.GetComponent<Collider2D>().enabled = false;
+                bullet.GetComponent<Collider2D>().enabled = false;
 
             }
 
-            else if (target.bulletType == Bullet.BulletType.rocket || target.bulletType == Bullet.BulletType.guidedRocket)
+            else if (bullet.bulletType == Bullet.BulletType.rocket || bullet.bulletType == Bullet.BulletType.guidedRocket)
             {
 
                 // Rockets are removed without costing the shield any points.
                 Destroy(other.gameObject);
             }
 
-            else if (target.bulletType == Bullet.BulletType.flacBulletPiece)
+            else if (bullet.bulletType == Bullet.BulletType.flacBulletPiece)
             {
-                ShieldHit(target.HitPoints);
+                ShieldHit(bullet.HitPoints);
                 GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 Destroy(other.gameObject);
 
             }
@@ -111,89 +111,89 @@ public class Shield : MonoBehaviour
         // passes through untouched.
         if (other.tag == "EnemyBullet")
         {
-            Bullet target = other.gameObject.GetComponent<Bullet>();
-            if (target.bulletType == Bullet.BulletType.bullet)
+            Bullet bullet = other.gameObject.GetComponent<Bullet>();
+            if (bullet.bulletType == Bullet.BulletType.bullet)
             {
-                ShieldHit(target.HitPoints);
+                ShieldHit(bullet.HitPoints);
                 GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 Destroy(other.gameObject);
 
             }
-            else if (target.bulletType == Bullet.BulletType.shotgunBullet)
+            else if (bullet.bulletType == Bullet.BulletType.shotgunBullet)
             {
-                ShieldHit(target.HitPoints);
+                ShieldHit(bullet.HitPoints);
                 GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 Destroy(other.gameObject);
                 Destroy(other.gameObject);
 
             }
 
-            else if (target.bulletType == Bullet.BulletType.railgunBullet)
+            else if (bullet.bulletType == Bullet.BulletType.railgunBullet)
             {
 
-                createOnce = Random.Range(1, 4);
-                if (createOnce == 2)
+                hitRoll = Random.Range(1, 4);
+                if (hitRoll == 2)
                 {
-                    ShieldHit(target.HitPoints);
+                    ShieldHit(bullet.HitPoints);
                     GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                    getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                    getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 }
                 Destroy(other.gameObject);
 
             }
 
-            else if (target.bulletType == Bullet.BulletType.engineerBossBullet)
+            else if (bullet.bulletType == Bullet.BulletType.engineerBossBullet)
             {
                 // Picks 1 to 9, so damage lands one time in nine; the bullet is always destroyed.
-                createOnce = Random.Range(1, 10);
-                if (createOnce == 2)
+                hitRoll = Random.Range(1, 10);
+                if (hitRoll == 2)
                 {
-                    ShieldHit(target.HitPoints);
+                    ShieldHit(bullet.HitPoints);
                     GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                    getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                    getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 }
                 Destroy(other.gameObject);
 
             }
 
-            else if (target.bulletType == Bullet.BulletType.railgunBullet || target.bulletType == Bullet.BulletType.flameBullet)
+            else if (bullet.bulletType == Bullet.BulletType.railgunBullet || bullet.bulletType == Bullet.BulletType.flameBullet)
             {
-                createOnce = Random.Range(1, 4);
-                if (createOnce == 2)
+                hitRoll = Random.Range(1, 4);
+                if (hitRoll == 2)
                 {
-                    ShieldHit(target.HitPoints);
+                    ShieldHit(bullet.HitPoints);
                     GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                    getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                    getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 }
                 Destroy(other.gameObject);
 
             }
 
-            else if (target.bulletType == Bullet.BulletType.enemyBeamBullet)
+            else if (bullet.bulletType == Bullet.BulletType.enemyBeamBullet)
             {
-                ShieldHit(target.HitPoints);
+                ShieldHit(bullet.HitPoints);
                 GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
-                target.GetComponent<Collider2D>().enabled = false;
+                getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
+                bullet.GetComponent<Collider2D>().enabled = false;
 
             }
 
-            else if (target.bulletType == Bullet.BulletType.enemyGuidedRocket)
+            else if (bullet.bulletType == Bullet.BulletType.enemyGuidedRocket)
             {
-                ShieldHit(target.HitPoints);
+                ShieldHit(bullet.HitPoints);
                 GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 Destroy(other.gameObject);
 
             }
 
-            else if (target.bulletType == Bullet.BulletType.chemistryBossBullet)
+            else if (bullet.bulletType == Bullet.BulletType.chemistryBossBullet)
             {
-                ShieldHit(target.HitPoints);
+                ShieldHit(bullet.HitPoints);
                 GameObject getHit = Instantiate(hitPoint, transform.position, transform.rotation);
-                getHit.GetComponentInChildren<TextMesh>().text = "-" + target.hitPoints.ToString();
+                getHit.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints.ToString();
                 Destroy(other.gameObject);
 
             }
