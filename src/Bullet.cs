@@ -167,7 +167,7 @@ public class Bullet : MonoBehaviour
 
                     // This needs a parent transform; the effect is parented so that it follows the
                     // emitter.
-                    newBulletVFX = Instantiate(bulletVFX, transform.parent.position, transform.parent.rotation) as GameObject;
+                    newBulletVFX = Instantiate(bulletVFX, transform.parent.position, transform.parent.rotation);
                     newBulletVFX.transform.parent = transform.parent;
                     newBulletVFXCreated = true;
                 }
@@ -200,7 +200,7 @@ public class Bullet : MonoBehaviour
                 if (!newBulletVFXCreated)
                 {
 
-                    newBulletVFX = Instantiate(bulletVFX, transform.parent.position, transform.parent.rotation) as GameObject;
+                    newBulletVFX = Instantiate(bulletVFX, transform.parent.position, transform.parent.rotation);
                     newBulletVFX.transform.parent = transform.parent;
                     newBulletVFXCreated = true;
                 }
@@ -295,14 +295,14 @@ public class Bullet : MonoBehaviour
             if (IsPlayerAround)
             {
                 playerTargets = GameObject.FindGameObjectsWithTag("PlayerTrigger");
-                float distanceToClosestEnemy = Mathf.Infinity;
+                float distanceToClosestTarget = Mathf.Infinity;
                 Vector3 currentPosition = transform.position;
                 foreach (GameObject currentTarget in playerTargets)
                 {
                     float distanceToTheCurrentTarget = (currentTarget.transform.position - currentPosition).sqrMagnitude;
-                    if (distanceToTheCurrentTarget < distanceToClosestEnemy)
+                    if (distanceToTheCurrentTarget < distanceToClosestTarget)
                     {
-                        distanceToClosestEnemy = distanceToTheCurrentTarget;
+                        distanceToClosestTarget = distanceToTheCurrentTarget;
                         this.currentTarget = currentTarget.transform;
                     }
 
@@ -331,14 +331,14 @@ public class Bullet : MonoBehaviour
             if (IsPlayerAround)
             {
                 playerTargets = GameObject.FindGameObjectsWithTag("PlayerTrigger");
-                float distanceToClosestEnemy = Mathf.Infinity;
+                float distanceToClosestTarget = Mathf.Infinity;
                 Vector3 currentPosition = transform.position;
                 foreach (GameObject currentTarget in playerTargets)
                 {
                     float distanceToTheCurrentTarget = (currentTarget.transform.position - currentPosition).sqrMagnitude;
-                    if (distanceToTheCurrentTarget < distanceToClosestEnemy)
+                    if (distanceToTheCurrentTarget < distanceToClosestTarget)
                     {
-                        distanceToClosestEnemy = distanceToTheCurrentTarget;
+                        distanceToClosestTarget = distanceToTheCurrentTarget;
                         this.currentTarget = currentTarget.transform;
                     }
 

@@ -308,7 +308,7 @@ public class Companion : MonoBehaviour
             if (bullet.bulletType == Bullet.BulletType.bullet)
             {
                 hitCompanion(bullet.HitPoints);
-                GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;
+                GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation);
                 Instantiate(bloodVFX, transform.position, transform.rotation);
                 mHitPoint.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints;
                 Destroy(other.gameObject);
@@ -317,7 +317,7 @@ public class Companion : MonoBehaviour
             if (bullet.bulletType == Bullet.BulletType.shotgunBullet)
             {
                 hitCompanion(bullet.HitPoints);
-                GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;
+                GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation);
                 Instantiate(bloodVFX, transform.position, transform.rotation);
                 mHitPoint.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints;
                 Destroy(other.gameObject);
@@ -332,7 +332,7 @@ public class Companion : MonoBehaviour
                 if (hitRoll == 2)
                 {
                     hitCompanion(bullet.HitPoints);
-                    GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;
+                    GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation);
                     Instantiate(bloodVFX, transform.position, transform.rotation);
                     mHitPoint.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints;
                 }
@@ -345,7 +345,7 @@ public class Companion : MonoBehaviour
             if (bullet.bulletType == Bullet.BulletType.enemyBeamBullet)
             {
                 hitCompanion(bullet.HitPoints);
-                GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;
+                GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation);
                 Instantiate(bloodVFX, transform.position, transform.rotation);
                 mHitPoint.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints;
                 // Beam bullets are not destroyed; only their collider is switched off, so one beam
@@ -360,7 +360,7 @@ public class Companion : MonoBehaviour
                 if (!GlobalControl.control.playerInvincibleOn)
                 {
                     hitCompanion(bullet.HitPoints);
-                    GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;
+                    GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation);
                     Instantiate(bloodVFX, transform.position, transform.rotation);
                     mHitPoint.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints;
                 }
@@ -379,7 +379,7 @@ public class Companion : MonoBehaviour
                     if (hitRoll == 2)
                     {
                         hitCompanion(bullet.HitPoints);
-                        GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;
+                        GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation);
                         Instantiate(bloodVFX, transform.position, transform.rotation);
                         mHitPoint.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints;
                     }
@@ -392,7 +392,7 @@ public class Companion : MonoBehaviour
             if (bullet.bulletType == Bullet.BulletType.enemyGuidedRocket)
             {
                 hitCompanion(bullet.HitPoints);
-                GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation) as GameObject;
+                GameObject mHitPoint = Instantiate(hitPoint, transform.position, transform.rotation);
                 Instantiate(bloodVFX, transform.position, transform.rotation);
                 mHitPoint.GetComponentInChildren<TextMesh>().text = "-" + bullet.hitPoints;
                 Destroy(other.gameObject);
@@ -475,8 +475,7 @@ public class Companion : MonoBehaviour
         // Called on every lethal hit, so Die must not be reached twice for the same companion.
         levelManager.DeleteCompanion(whichCompanion);
 
-        string helper = iteractController.objectName;
-        helper.ToString();
+        iteractController.objectName.ToString();
 
         iteractController.enabled = true;
         iteractController.iteractObject = IteractController.IteractObject.companionDeadBody;

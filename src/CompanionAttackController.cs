@@ -75,11 +75,10 @@ public class CompanionAttackController : MonoBehaviour
     private void gunMoveInEnemyDir()
     {
         Vector2 direction = (targetEnemy.position - transform.position).normalized;
-        Vector2 direction2 = direction;
 
-        if (direction2 != Vector2.zero)
+        if (direction != Vector2.zero)
         {
-            float rotationZ = Mathf.Atan2(direction2.y, direction2.x) * Mathf.Rad2Deg;
+            float rotationZ = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 
             Quaternion rot = Quaternion.AngleAxis(rotationZ, Vector3.forward);
 
@@ -110,19 +109,19 @@ public class CompanionAttackController : MonoBehaviour
     {
         // A stationary companion keeps the gun's last rotation, because a zero velocity is
         // skipped.
-        Vector2 direction2 = companionRigidBody.velocity;
+        Vector2 direction = companionRigidBody.velocity;
 
-        if (direction2 != Vector2.zero)
+        if (direction != Vector2.zero)
         {
-            float rotationZ = Mathf.Atan2(direction2.y, direction2.x) * Mathf.Rad2Deg;
+            float rotationZ = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
             transform.rotation = Quaternion.AngleAxis(rotationZ, Vector3.forward);
 
-            if (direction2.x > 0)
+            if (direction.x > 0)
             {
                 transform.localScale = new Vector3(1, 1, 1);
             }
 
-            if (direction2.x < 0)
+            if (direction.x < 0)
             {
                 transform.localScale = new Vector3(1, -1, 1);
             }
@@ -132,11 +131,10 @@ public class CompanionAttackController : MonoBehaviour
     private void gunMoveInPlayerDir()
     {
         Vector2 direction = (targetPlayer.position - transform.position).normalized;
-        Vector2 direction2 = direction;
 
-        if (direction2 != Vector2.zero)
+        if (direction != Vector2.zero)
         {
-            float rotationZ = Mathf.Atan2(direction2.y, direction2.x) * Mathf.Rad2Deg;
+            float rotationZ = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 
             Quaternion rot = Quaternion.AngleAxis(rotationZ, Vector3.forward);
 

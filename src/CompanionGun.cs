@@ -50,17 +50,17 @@ public class CompanionGun : MonoBehaviour
             if (gunType == GunType.shotGun)
             {
                 SoundManager.instance.RandomizeCompanionSfx(companionGunSound);
-                Rigidbody2D firstFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation) as Rigidbody2D;
+                Rigidbody2D firstFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation);
                 // The shotgun spawns five bullets at the same spot; bulletNumber 1 to 5 is how
                 // each one can be told apart.
                 firstFireball.GetComponent<Bullet>().bulletNumber = 1;
-                Rigidbody2D secondFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation) as Rigidbody2D;
+                Rigidbody2D secondFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation);
                 secondFireball.GetComponent<Bullet>().bulletNumber = 2;
-                Rigidbody2D thirdFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation) as Rigidbody2D;
+                Rigidbody2D thirdFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation);
                 thirdFireball.GetComponent<Bullet>().bulletNumber = 3;
-                Rigidbody2D fourthFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation) as Rigidbody2D;
+                Rigidbody2D fourthFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation);
                 fourthFireball.GetComponent<Bullet>().bulletNumber = 4;
-                Rigidbody2D fifthFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation) as Rigidbody2D;
+                Rigidbody2D fifthFireball = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation);
                 fifthFireball.GetComponent<Bullet>().bulletNumber = 5;
             }
 
@@ -73,9 +73,9 @@ public class CompanionGun : MonoBehaviour
             if (gunType == GunType.laserGun)
             {
                 SoundManager.instance.RandomizeCompanionSfx(companionGunSound);
-                GameObject laserGun = Instantiate(projectileRB.gameObject, bulletPoint.transform.position, bulletPoint.transform.rotation) as GameObject;
+                GameObject laser = Instantiate(projectileRB.gameObject, bulletPoint.transform.position, bulletPoint.transform.rotation);
                 // The laser is parented to the bullet point so it moves and turns with the gun.
-                laserGun.transform.parent = bulletPoint;
+                laser.transform.parent = bulletPoint;
             }
 
             // The next shot is allowed timeBetweenShots seconds later; with 0.5 and a shot at 10.0

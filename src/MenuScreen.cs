@@ -78,12 +78,12 @@ public class MenuScreen : MonoBehaviour
         if (GlobalControl.control.firstGameEver==true )
         {
             buttonsBarStart.SetActive(true);
-            StartCoroutine(WaitToActivate());
+            StartCoroutine(WaitToShowStartBar());
         }
         else
         {
             buttonsBarContinue.SetActive(true);
-            StartCoroutine(WaitToActivate2());
+            StartCoroutine(WaitToShowContinueBar());
         }
         
 
@@ -219,14 +219,14 @@ public class MenuScreen : MonoBehaviour
     /// <summary>
     /// Delayed by 0.25 s so the bar slides in after the menu has appeared.
     /// </summary>
-    private IEnumerator WaitToActivate() 
+    private IEnumerator WaitToShowStartBar() 
     {
         yield return new WaitForSeconds(.25f);
         buttonsBarStart.SetActive(true);
         buttonsBarStartAnim.Play("PauseBtnMoveDown");
     }
 
-    private IEnumerator WaitToActivate2()
+    private IEnumerator WaitToShowContinueBar()
     {
         yield return new WaitForSeconds(.25f);
         buttonsBarContinue.SetActive(true);
