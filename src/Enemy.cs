@@ -281,16 +281,16 @@ public class Enemy : MonoBehaviour
                 {
                     if (Time.time >= nextTime)
                     {
-                        Vector3 movement1 = Random.insideUnitSphere * 80;
-                        myRB.AddForce((enemyAttackController.targetPlayer.position - movement1 - transform.position) * enemySpeed);
+                        Vector3 movement = Random.insideUnitSphere * 80;
+                        myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * enemySpeed);
                         nextTime = Time.time + 0.35f;
                     }
 
                 }
                 if (playerTouched == true)
                 {
-                    Vector3 movement2 = Random.insideUnitSphere * 80;
-                    myRB.AddForce((enemyAttackController.targetPlayer.position - movement2 - transform.position) * enemySpeed);
+                    Vector3 movement = Random.insideUnitSphere * 80;
+                    myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * enemySpeed);
                     nextTime = Time.time + 0.35f;
                 }
                 if (distance > detectPlayerRadius)
@@ -472,12 +472,12 @@ public class Enemy : MonoBehaviour
                         invincible = true;
                         shieldActive = true;
                     }
-                    Vector3 movement3 = Random.insideUnitSphere * 80;
+                    Vector3 movement = Random.insideUnitSphere * 80;
                     if (distance > minDistance)
                     {
                         if (Time.time >= nextTime)
                         {
-                            myRB.AddForce((enemyAttackController.targetPlayer.position - movement3 - transform.position) * enemySpeed);
+                            myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * enemySpeed);
                             nextTime = Time.time + 0.35f;
                         }
                     }
@@ -486,7 +486,7 @@ public class Enemy : MonoBehaviour
                     {
                         if (Time.time >= nextTime)
                         {
-                            myRB.AddForce((enemyAttackController.targetPlayer.position - movement3 - transform.position) * -1 * enemySpeed);
+                            myRB.AddForce((enemyAttackController.targetPlayer.position - movement - transform.position) * -1 * enemySpeed);
                             nextTime = Time.time + 0.35f;
                         }
                     }
@@ -773,10 +773,9 @@ public class Enemy : MonoBehaviour
         spriteRenderer.sortingOrder = Random.Range(0, 2);
         gameObject.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePosition;
         isDead = true;
-        // Points are awarded only half the time; this local shadows the field, which holds the
-        // amount.
-        var points = Random.Range(1, 3);
-        if (points == 2)
+        // Points are awarded only half the time; the points field holds the amount.
+        var pointsRoll = Random.Range(1, 3);
+        if (pointsRoll == 2)
         {
             this.levelManager.AddPoints(this.points);
             GameObject point = Instantiate(expriencePoint, transform.position, transform.rotation);

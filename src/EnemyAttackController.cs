@@ -58,9 +58,7 @@ public class EnemyAttackController : MonoBehaviour
 
     private void gunMoveInPlayerDir()
     {
-        Vector2 direction = (targetPlayer.position - transform.position).normalized;
-
-        Vector2 lookDirection = direction;
+        Vector2 lookDirection = (targetPlayer.position - transform.position).normalized;
 
         if (lookDirection != Vector2.zero)
         {

@@ -65,7 +65,7 @@ public class EnemyGun : MonoBehaviour
             }
             if(gunType == GunType.gun)
             {
-                Rigidbody2D bullet = Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation);
+                Instantiate(projectileRB, bulletPoint.transform.position, bulletPoint.transform.rotation);
                 if(!SoundManager.instance.enemyEfxSource.isPlaying)
                 {
                     SoundManager.instance.RandomizeEnemySfx(enemyGunSound);

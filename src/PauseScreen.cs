@@ -167,8 +167,8 @@ public class PauseScreen : MonoBehaviour
     public void ResumeGame()
     {
 
-        Button[] buttons2 = inGameButtonsBottom.GetComponentsInChildren<Button>();//选项的激活
-        foreach (Button button in buttons2)
+        Button[] bottomButtons = inGameButtonsBottom.GetComponentsInChildren<Button>();//选项的激活
+        foreach (Button button in bottomButtons)
         {
             button.enabled = true;
         }
@@ -359,8 +359,8 @@ public class PauseScreen : MonoBehaviour
         {
             button.enabled = true;
         }
-        Button[] buttons2 = inGameButtonsBottom.GetComponentsInChildren<Button>();
-        foreach (Button button in buttons2)
+        Button[] bottomButtons = inGameButtonsBottom.GetComponentsInChildren<Button>();
+        foreach (Button button in bottomButtons)
         {
             button.enabled = true;
         }
@@ -456,8 +456,8 @@ public class PauseScreen : MonoBehaviour
             }
             // Bottom buttons stay enabled because the heal choices are popped up from the bottom
             // bar.
-            Button[] buttons2 = inGameButtonsBottom.GetComponentsInChildren<Button>();
-            foreach (Button button in buttons2)
+            Button[] bottomButtons = inGameButtonsBottom.GetComponentsInChildren<Button>();
+            foreach (Button button in bottomButtons)
             {
                 button.enabled = true; // 让下面点十字图标弹出的按钮激活
             }
