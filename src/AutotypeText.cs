@@ -28,7 +28,7 @@ public class AutotypeText : MonoBehaviour {
 		{
             // Turns the literal two-character sequence \n in the localized text into real line
             // breaks.
-            cinematicText = Localization.Locale.CurrentLanguageStrings["cinematic"].Replace("\\n", string.Empty + "\n");
+            cinematicText = Localization.Locale.CurrentLanguageStrings["cinematic"].Replace("\\n", "\n");
         }
         else
         {

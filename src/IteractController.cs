@@ -69,107 +69,107 @@ public class IteractController : MonoBehaviour
         {
             // Localized strings store line breaks as a literal backslash-n. Replace turns them
             // into real newlines for TextMesh.
-            objectName = Localization.Locale.CurrentLanguageStrings["xppack"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["xppack"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.container)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["container"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["container"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.captainLog)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["captainconsole"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["captainconsole"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.securityConsole)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["securityconsole"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["securityconsole"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.hal9000)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["hal9000"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["hal9000"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.robotBay)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["robotbay"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["robotbay"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.solarMachine)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["solarbattery"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["solarbattery"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.recoveryConsole)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["recoveryconsole"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["recoveryconsole"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.bed)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["bed"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["bed"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.weaponryComputer)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["weaponryconsole"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["weaponryconsole"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.speedIncreaser)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["speedincreaser"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["speedincreaser"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.healthExtender)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["healthextender"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["healthextender"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.powerShield)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["powershield"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["powershield"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.firstAidKit)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["firstaidkit"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["firstaidkit"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.firePower)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["firepower"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["firepower"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.box)
         {
 
-            objectName = Localization.Locale.CurrentLanguageStrings["box"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["box"].Replace("\\n", "\n");
 
         }
 
         if (iteractObject == IteractObject.locker)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["locker"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["locker"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.recoveryCapsule)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["recoveryCapsule"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["recoveryCapsule"].Replace("\\n", "\n");
         }
 
         if (iteractObject == IteractObject.gate)
         {
             // A gate's label is the localized word followed by its gate number. The radius is
             // forced to 3 whatever the inspector sets.
-            objectName = Localization.Locale.CurrentLanguageStrings["door"].Replace("\\n", string.Empty + "\n")  + " " + gameObject.GetComponent<Gates>().gateNumber;
+            objectName = Localization.Locale.CurrentLanguageStrings["door"].Replace("\\n", "\n")  + " " + gameObject.GetComponent<Gates>().gateNumber;
             detectPlayerRadius = 3f;
         }
         if (iteractObject == IteractObject.computer)
         {
 
-            objectName = Localization.Locale.CurrentLanguageStrings["computer"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["computer"].Replace("\\n", "\n");
             // Computers and gate unlockers show the name in a 45-point normal font on their child
             // TextMesh.
             gameObject.GetComponentInChildren<TextMesh>().fontSize = 45;
@@ -177,7 +177,7 @@ public class IteractController : MonoBehaviour
         }
         if (iteractObject == IteractObject.gateUnlocker)
         {
-            objectName = Localization.Locale.CurrentLanguageStrings["computer"].Replace("\\n", string.Empty + "\n");
+            objectName = Localization.Locale.CurrentLanguageStrings["computer"].Replace("\\n", "\n");
             gameObject.GetComponentInChildren<TextMesh>().fontSize = 45;
             gameObject.GetComponentInChildren<TextMesh>().fontStyle = FontStyle.Normal;
             // Gate unlockers spawn a map marker as a child at 20x scale. Using the unlocker hides
@@ -673,7 +673,7 @@ public class IteractController : MonoBehaviour
                         player.GetComponentInChildren<Gun>().timeBetweenShots /= 1.5f;
 
                         GameObject healClone = Instantiate(player.firstAidPoint, player.transform.position, player.transform.rotation);
-                        healClone.GetComponentInChildren<TextMesh>().text = Localization.Locale.CurrentLanguageStrings["firerate"].Replace("\\n", string.Empty + "\n");
+                        healClone.GetComponentInChildren<TextMesh>().text = Localization.Locale.CurrentLanguageStrings["firerate"].Replace("\\n", "\n");
 
                         GetComponent<SpriteRenderer>().enabled = false;
                         GetComponent<IteractController>().enabled = false;
@@ -702,7 +702,7 @@ public class IteractController : MonoBehaviour
                         GlobalControl.control.moveSpeed = GlobalControl.control.moveSpeed + 0.22f;
 
                         GameObject healClone = Instantiate(player.firstAidPoint, player.transform.position, player.transform.rotation);
-                        healClone.GetComponentInChildren<TextMesh>().text = Localization.Locale.CurrentLanguageStrings["speedinc"].Replace("\\n", string.Empty + "\n");
+                        healClone.GetComponentInChildren<TextMesh>().text = Localization.Locale.CurrentLanguageStrings["speedinc"].Replace("\\n", "\n");
 
                         GetComponent<SpriteRenderer>().enabled = false;
                         GetComponent<IteractController>().enabled = false;

@@ -169,7 +169,7 @@ public class LevelManager : MonoBehaviour
 			Debug.Log("第二关");
 			// Localized strings store line breaks as a literal backslash-n; this turns them into
 			// real newlines.
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname1"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname1"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				// Bosses keep whatever health they were given elsewhere.
@@ -196,7 +196,7 @@ public class LevelManager : MonoBehaviour
 		case 3:
 		{
 			Debug.Log("第3关");
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname2"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname2"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -221,7 +221,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 4:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname3"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname3"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -244,7 +244,7 @@ public class LevelManager : MonoBehaviour
 			break;
 		}
 		case 5:
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname4"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname4"].Replace("\\n", "\n");
 			// The rate-us flag is cleared on this level and set again at build index 18.
 			PlayerPrefs.SetInt("rateUsBarActivated", 0);
 			PlayerPrefs.Save();
@@ -270,7 +270,7 @@ public class LevelManager : MonoBehaviour
 			break;
 		case 6:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname5"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname5"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -294,7 +294,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 7:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname6"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname6"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -318,7 +318,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 8:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname7"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname7"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -342,7 +342,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 9:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname8"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname8"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -366,7 +366,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 10:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname9"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname9"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -390,7 +390,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 11:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname10"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname10"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -414,7 +414,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 12:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname11"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname11"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -438,7 +438,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 13:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname12"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname12"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -462,7 +462,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 14:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname13"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname13"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -486,7 +486,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 15:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname14"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname14"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -510,7 +510,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 16:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname15"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname15"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -534,7 +534,7 @@ public class LevelManager : MonoBehaviour
 		}
 		case 17:
 		{
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname16"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname16"].Replace("\\n", "\n");
 			foreach (Enemy enemy in this.enemies)
 			{
 				if (enemy.GetComponent<Boss>() == null)
@@ -557,7 +557,7 @@ public class LevelManager : MonoBehaviour
 			break;
 		}
 		case 18:
-			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname17"].Replace("\\n", string.Empty + "\n");
+			this.levelName.GetComponent<Text>().text = Locale.CurrentLanguageStrings["levelname17"].Replace("\\n", "\n");
 			PlayerPrefs.SetInt("rateUsBarActivated", 1);
 			PlayerPrefs.Save();
 			foreach (Enemy enemy in this.enemies)

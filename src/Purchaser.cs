@@ -46,7 +46,7 @@ public class Purchaser : MonoBehaviour
     {
         if (Price1 != null)
         {
-            Price1 = Localization.Locale.CurrentLanguageStrings["watchad"].Replace("\\n", string.Empty + "\n");
+            Price1 = Localization.Locale.CurrentLanguageStrings["watchad"].Replace("\\n", "\n");
         }
 
     }

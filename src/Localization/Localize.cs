@@ -22,7 +22,7 @@ namespace Localization
             if (!string.IsNullOrEmpty(localizationKey) && Locale.CurrentLanguageStrings.ContainsKey(localizationKey))
             {
                 // Turns the literal backslash-n pair from the string table into a real line break.
-                text.text = Locale.CurrentLanguageStrings[localizationKey].Replace("\\n", string.Empty + "\n");
+                text.text = Locale.CurrentLanguageStrings[localizationKey].Replace("\\n", "\n");
             }
         }
 

@@ -18,7 +18,7 @@ namespace Localization
                 return;
 
             if (!string.IsNullOrEmpty(localizationKey) && Locale.CurrentLanguageStrings.ContainsKey(localizationKey))
-                text.text = Locale.CurrentLanguageStrings[localizationKey].Replace("\\n", string.Empty + "\n");
+                text.text = Locale.CurrentLanguageStrings[localizationKey].Replace("\\n", "\n");
         }
 
         protected override void Start()
