@@ -125,14 +125,14 @@ public class LevelManager : MonoBehaviour
 		QualitySettings.vSyncCount = 0;
 		this.blackScreen.Play("BlackScrFadeOut");
 		this.canvas.SetActive(true);
-		base.StartCoroutine(this.WaitToActivate());
+		StartCoroutine(this.WaitToActivate());
 		// Requires exactly one PlayerController in the scene; everything below that reads player,
 		// playerText or attackController depends on it.
 		this.player = UnityEngine.Object.FindObjectOfType<PlayerController>();
 		this.player.transform.position = this.levelStartPoint.transform.position;
 		this.levelName.gameObject.SetActive(true);
 		// The level title stays on screen for 7 seconds, then WaitToDeactivate hides it.
-		base.StartCoroutine(this.WaitToDeactivate());
+		StartCoroutine(this.WaitToDeactivate());
 		this.playerText = this.player.GetComponentInChildren<PlayerText>();
 		// sceneID has to be set before LevelSetup, which switches on it.
 		this.sceneID = SceneManager.GetActiveScene().buildIndex;
@@ -693,9 +693,9 @@ public class LevelManager : MonoBehaviour
 		}
 		foreach (CompanionText companionText in this.companionTexts)
 		{
-			// Companion texts may have been destroyed since Start; Unity's overloaded == treats
+			// Companion texts may have been destroyed since Start; Unity's overloaded != treats
 			// them as null.
-			if (!(companionText == null))
+			if (companionText != null)
 			{
 				if (companionText.textComponent.enabled)
 				{
@@ -801,7 +801,7 @@ public class LevelManager : MonoBehaviour
 			}
 			foreach (CompanionText companionText in this.companionTexts)
 			{
-				if (!(companionText == null))
+				if (companionText != null)
 				{
 					if (companionText.textComponent.enabled)
 					{

@@ -12,7 +12,7 @@ public class LoadMainMenu : MonoBehaviour
 		SoundManager.instance.menuMusicSource.clip = SoundManager.instance.menuMusicTrack;
 		SoundManager.instance.menuMusicSource.Play();
 		// Invoke looks the method up by name, so renaming LoadLeve1 stops the scene change.
-		base.Invoke("LoadLeve1", 42f);
+		Invoke("LoadLeve1", 42f);
 	}
 
 	public void LoadLeve1()
