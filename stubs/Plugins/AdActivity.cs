@@ -18,11 +18,10 @@ namespace com.unity3d.player
         public static bool videoCompleted;
 
         // Command numbers of the protocol between the game and this activity.
-        const string Init = "1", Video = "6", Interstitial = "7", ShowBanner = "10", HideBanner = "11";
+        const string Init = "1", Video = "6", Interstitial = "7";
 
         AndroidJavaProxy listener;
         public readonly List<string> received = new List<string>();
-        public bool bannerShown;
 
         public void setListener(AndroidJavaProxy proxy) => listener = proxy;
 
@@ -34,8 +33,6 @@ namespace com.unity3d.player
             string cmd = command["cmd"], flag = videoCompleted ? "1" : "0";
             if (cmd == Init) Answer(new Dictionary<string, string> { ["cmd"] = Init });
             if (cmd == Video || cmd == Interstitial) Answer(new Dictionary<string, string> { ["cmd"] = cmd, ["flag"] = flag });
-            if (cmd == ShowBanner) bannerShown = true;
-            if (cmd == HideBanner) bannerShown = false;
         }
 
         void Answer(Dictionary<string, string> reply) => listener.Invoke("sendToUnity", new object[] { JsonSerializer.Serialize(reply) });

@@ -22,7 +22,6 @@ namespace UnityEngine
     {
         public string text { get; private set; } = "";
         public string error { get; private set; }
-        public bool isDone => true;
 
         public WWW(string url, WWWForm form)
         {
@@ -85,11 +84,8 @@ namespace UnityEngine
     /// <summary>A C# object that the Java side calls by method name.</summary>
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-
         public AndroidJavaProxy(string javaInterface)
         {
-            this.javaInterface = javaInterface;
         }
 
         public virtual object Invoke(string methodName, object[] args) =>

@@ -85,11 +85,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var root in active.roots.Concat(kept.roots).ToList())
-                foreach (var t in root.transform.SelfAndDescendants())
-                {
-                    t.gameObject.destroyed = true;
-                    t.gameObject.components.ForEach(c => c.destroyed = true);
-                }
+                MarkDestroyed(root.transform.SelfAndDescendants().Select(t => t.gameObject));
             active = new SceneData { name = "", buildIndex = -1 };
             kept.roots.Clear();
             behaviours.Clear();
@@ -186,8 +182,8 @@ namespace UnityEngine
             return root.prefab || root.destroyed ? null : root.scene;
         }
 
-        internal static List<GameObject> LiveObjects() =>
-            active.roots.Concat(kept.roots).ToList().SelectMany(r => r.transform.SelfAndDescendants()).Select(t => t.gameObject).ToList();
+        internal static List<GameObject> ActiveObjects() =>
+            active.roots.Concat(kept.roots).ToList().SelectMany(r => r.transform.SelfAndDescendants(false)).Select(t => t.gameObject).ToList();
 
         // ---- life cycle ----
 
@@ -213,7 +209,7 @@ namespace UnityEngine
 
         internal static void ActivityChanged(GameObject go, List<GameObject> before)
         {
-            var after = go.transform.SelfAndDescendants().Select(t => t.gameObject).Where(g => g.activeInHierarchy).ToList();
+            var after = go.transform.SelfAndDescendants(false).Select(t => t.gameObject).ToList();
             foreach (var g in before.Except(after))
                 coroutines.RemoveAll(co => co.owner.gameObject == g);
             if (building || SceneOf(go) == null) return;
@@ -273,7 +269,7 @@ namespace UnityEngine
                 if (name == "Start" && result is IEnumerator e) m.StartCoroutine(e);
                 return result;
             }
-            catch (TargetInvocationException e) { Report(e.InnerException); }
+            catch (TargetInvocationException e) { Report(e); }
             return null;
         }
 
@@ -383,11 +379,7 @@ namespace UnityEngine
                     if (m.awoken) Call(m, "OnDestroy");
                 if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
                 else RemoveRoot(go);
-                foreach (var g in nodes)
-                {
-                    g.destroyed = true;
-                    g.components.ForEach(c => c.destroyed = true);
-                }
+                MarkDestroyed(nodes);
                 Forget(c => c.destroyed);
             }
             else if (obj is Component c)
@@ -398,6 +390,15 @@ namespace UnityEngine
                 Forget(x => x == c);
             }
             else obj.destroyed = true;
+        }
+
+        static void MarkDestroyed(IEnumerable<GameObject> nodes)
+        {
+            foreach (var g in nodes)
+            {
+                g.destroyed = true;
+                g.components.ForEach(c => c.destroyed = true);
+            }
         }
 
         static void Forget(Func<MonoBehaviour, bool> gone)
@@ -443,12 +444,11 @@ namespace UnityEngine
         {
             foreach (var co in coroutines.ToList())
             {
-                if (co.done || !coroutines.Contains(co)) continue;
+                if (!coroutines.Contains(co)) continue;
                 bool ready = co.waitingFor switch
                 {
                     WaitForEndOfFrame _ => endOfFrame,
                     WaitForSeconds _ => !endOfFrame && Time.time >= co.resumeAt,
-                    WWW w => !endOfFrame && w.isDone,
                     Coroutine inner => !endOfFrame && inner.done,
                     _ => !endOfFrame,
                 };

@@ -42,7 +42,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) => Engine.KeepAcrossScenes(target);
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+            Engine.ActiveObjects().SelectMany(g => g.components.OfType<T>()).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -58,7 +58,6 @@ namespace UnityEngine
         public string tag { get => tagName; set => tagName = value; }
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), true)
         {
@@ -86,7 +85,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == active) return;
-            var before = transform.SelfAndDescendants().Where(t => t.gameObject.activeInHierarchy).Select(t => t.gameObject).ToList();
+            var before = transform.SelfAndDescendants(false).Select(t => t.gameObject).ToList();
             active = value;
             Engine.ActivityChanged(this, before);
         }
@@ -117,7 +116,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+            Engine.ActiveObjects().Where(g => g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -211,7 +210,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();

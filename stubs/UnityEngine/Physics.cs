@@ -110,8 +110,8 @@ namespace UnityEngine
             else ignored.Remove(pair);
         }
 
-        static List<Collider2D> Colliders(int layerMask) => Engine.LiveObjects()
-            .Where(g => g.activeInHierarchy && (layerMask & 1 << g.layer) != 0)
+        static List<Collider2D> Colliders(int layerMask) => Engine.ActiveObjects()
+            .Where(g => (layerMask & 1 << g.layer) != 0)
             .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
 
         static bool Overlaps(Collider2D c, Vector2 point, float radius) =>
@@ -179,10 +179,10 @@ namespace UnityEngine
         /// </summary>
         internal static void Step(float dt)
         {
-            var live = Engine.LiveObjects().Where(g => g.activeInHierarchy).ToList();
+            var live = Engine.ActiveObjects();
             // As in the engine, contacts are found where things stand when the step begins, so a
             // shot made inside a body touches it before it moves on.
-            var colliders = live.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            var colliders = Colliders(-1);
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)

@@ -124,17 +124,17 @@ namespace UnityEngine
         static Dictionary<string, string> values;
         static string loadedFrom;
 
-        static string File => Path.Combine(Application.persistentDataPath, "playerprefs.json");
+        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
 
         static Dictionary<string, string> Values
         {
             get
             {
-                if (values == null || loadedFrom != File)
+                if (values == null || loadedFrom != FilePath)
                 {
-                    loadedFrom = File;
-                    values = System.IO.File.Exists(File)
-                        ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File))
+                    loadedFrom = FilePath;
+                    values = File.Exists(FilePath)
+                        ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
                         : new Dictionary<string, string>();
                 }
                 return values;
@@ -144,7 +144,7 @@ namespace UnityEngine
         static void Set(string key, string value)
         {
             Values[key] = value;
-            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         }
 
         internal static void Reload() => values = null;
@@ -171,8 +171,8 @@ namespace UnityEngine
         {
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             var dir = Path.Combine(AppContext.BaseDirectory, "Resources");
-            var file = new[] { ".txt", ".json", ".bytes", "" }.Select(ext => Path.Combine(dir, path + ext)).FirstOrDefault(System.IO.File.Exists);
-            return file == null ? null : new TextAsset(System.IO.File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            var file = new[] { ".txt", ".json", ".bytes", "" }.Select(ext => Path.Combine(dir, path + ext)).FirstOrDefault(File.Exists);
+            return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
         }
     }
 
