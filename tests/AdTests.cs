@@ -37,10 +37,9 @@ public class AdTests : GameTest
 
     void OpenDonateBar() => Do("wait 0.1", "click MenuScreen.Shop", "click MenuScreen.DonateMenu");
 
-    static void Press(string button)
+    void Press(string button)
     {
-        Object.FindObjectsOfType<Button>().Single(b => b.name == button).onClick.Invoke();
-        Engine.Frame();
+        Do("click " + button);
     }
 
     [Fact]
@@ -156,7 +155,6 @@ public class AdTests : GameTest
         server?.Stop();
         Environment.SetEnvironmentVariable("WWW_BASE_URL", null);
         Const.adShow = Const.permanent_banner = Const.forceToExit = Const.autoVedio = false;
-        AdActivity.videoCompleted = false;
         base.Dispose();
     }
 }

@@ -9,7 +9,6 @@ public class BulletTests : GameTest
 {
     public BulletTests() => EnterLevel();
 
-    static Rigidbody2D PlayerGun(int i) => Find<InventoryManager>().guns[i].GetComponent<Gun>().projectileRB;
     static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
     static float Angle(Vector2 v) => (float)(Math.Atan2(v.y, v.x) * 180 / Math.PI);
 
@@ -66,7 +65,7 @@ public class BulletTests : GameTest
     [Fact]
     public void AFlameGrowsAsItFliesAndLeavesAPuff()
     {
-        var flame = Shoot(Enemy("FollowingEnemy").GetComponentInChildren<EnemyGun>().projectileRB, 0, 20);
+        var flame = Shoot(GunOf("FollowingEnemy"), 0, 20);
 
         Do("wait 0.5");
         Assert.Equal(4f, flame.transform.localScale.x, 0.05f);

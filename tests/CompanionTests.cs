@@ -11,19 +11,17 @@ public class CompanionTests : GameTest
 
     static Companion Arbine => Find<Companion>();
     static Transform Player => Find<PlayerController>().transform;
-    static string Line(string key) => Locale.CurrentLanguageStrings[key].Replace("\\n", "\n");
     static string PlayerSays => Find<PlayerText>().GetComponent<TextMesh>().text;
 
     /// <summary>Walks to the companion around the script trigger at -4,0 and calls it.</summary>
     void CallArbine()
     {
-        Walk(0, 1, 1f / 3, host);
-        Walk(-1, -0.3f / 7.6f, 7.6f / 6, host);
+        Walk(0, 1, 1f / 3);
+        Walk(-1, -0.3f / 7.6f, 7.6f / 6);
         Do("press Iteract");
     }
 
-    static Bullet EnemyShotAt(Vector3 at) => Object.Instantiate(Enemy("ShootingEnemy")
-        .GetComponentInChildren<EnemyGun>().projectileRB, at - new Vector3(0.5f, 0, 0), Quaternion.identity).GetComponent<Bullet>();
+    static Bullet EnemyShotAt(Vector3 at) => Object.Instantiate(GunOf("ShootingEnemy"), at - new Vector3(0.5f, 0, 0), Quaternion.identity).GetComponent<Bullet>();
 
     [Fact]
     public void ACalledCompanionFollowsThePlayer()
@@ -32,7 +30,7 @@ public class CompanionTests : GameTest
         Assert.True(Arbine.readyToGo);
         Assert.True(Control.companionsAvailable[0]);
 
-        Walk(1, 0, 2, host);
+        Walk(1, 0, 2);
         Do("wait 1.5");
 
         Assert.InRange(Vector2.Distance(Arbine.transform.position, Player.position), 1.5f, 4.5f);
@@ -45,7 +43,7 @@ public class CompanionTests : GameTest
         var enemies = Object.FindObjectsOfType<Enemy>().ToList();
         int health = enemies.Sum(e => e.healthPoints);
 
-        Walk(1, 0, 5.2f, host);
+        Walk(1, 0, 5.2f);
         Do("wait 1");
 
         Assert.True(enemies.Sum(e => e.healthPoints) < health || enemies.Any(e => e.isDead));
@@ -69,7 +67,7 @@ public class CompanionTests : GameTest
     public void TheCompanionAnswersThePlayersDialogLineAndTheCameraEasesSlowerWhileItSpeaks()
     {
         Object.FindObjectsOfType<ScriptTrigger>().Single().scriptTriggerNumber = 36;
-        Walk(-1, 0, 1, host);
+        Walk(-1, 0, 1);
         Assert.Equal(Line("john_sc_36"), PlayerSays);
 
         Do("click LevelManager.SkipPlayerText");
@@ -102,14 +100,14 @@ public class CompanionTests : GameTest
 
         Assert.True(Arbine.isDead);
         Assert.False(Control.companionsAvailable[0]);
-        Assert.StartsWith("john_comp_died_", Locale.CurrentLanguageStrings.First(kv => kv.Value.Replace("\\n", "\n") == PlayerSays).Key);
+        Assert.StartsWith("john_comp_died_", Locale.CurrentLanguageStrings.First(kv => Line(kv.Key) == PlayerSays).Key);
 
-        Walk(1, 0, 0.5f, host);
-        Walk(-1, 0, 0.5f, host);
-        Assert.NotNull(Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == "Arrow(Clone)"));
+        Walk(1, 0, 0.5f);
+        Walk(-1, 0, 0.5f);
+        Assert.NotNull(Obj("Arrow(Clone)"));
         Do("press Iteract");
 
-        Assert.StartsWith("john_comp_dead_", Locale.CurrentLanguageStrings.First(kv => kv.Value.Replace("\\n", "\n") == PlayerSays).Key);
+        Assert.StartsWith("john_comp_dead_", Locale.CurrentLanguageStrings.First(kv => Line(kv.Key) == PlayerSays).Key);
     }
 
     [Fact]

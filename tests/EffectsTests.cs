@@ -46,7 +46,7 @@ public class EffectsTests : GameTest
         var wall = new GameObject("Wall") { layer = Scenes.WallsLayer };
         wall.transform.position = new Vector3(34, -1, 0);
         wall.AddComponent<CircleCollider2D>().radius = 0.3f;
-        var flak = Player.GetComponentInChildren<InventoryManager>().guns[4].GetComponent<Gun>().projectileRB.GetComponent<Bullet>();
+        var flak = PlayerGun(4).GetComponent<Bullet>();
 
         Object.Instantiate(flak.explosionVFX, new Vector3(34, 0, 0), Quaternion.identity);
         Do("wait 0.1");

@@ -10,8 +10,6 @@ public class EnemyTests : GameTest
     public EnemyTests() => EnterLevel();
 
     static Transform Player => Find<PlayerController>().transform;
-    static Rigidbody2D Pistol => Find<InventoryManager>().guns[0].GetComponent<Gun>().projectileRB;
-    static Rigidbody2D GunOf(string enemy) => Enemy(enemy).GetComponentInChildren<EnemyGun>().projectileRB;
 
     /// <summary>A player's projectile fired from half a unit west of the enemy.</summary>
     static Bullet ShootAt(Enemy enemy, Rigidbody2D prefab)
@@ -25,7 +23,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void EnemiesChaseAndShootThePlayer()
     {
-        Walk(1, 0, 4.4f, host);
+        Walk(1, 0, 4.4f);
         Do("wait 1");
 
         Assert.InRange(Enemy("WalkingEnemy").transform.position.x, 25f, 28f);
@@ -90,15 +88,15 @@ public class EnemyTests : GameTest
     {
         var enemy = Enemy("WalkingEnemy");
         enemy.healthPoints = 1000;
-        var bullet = ShootAt(enemy, Pistol);
-        var rocket = ShootAt(enemy, Pistol);
+        var bullet = ShootAt(enemy, PlayerGun(0));
+        var rocket = ShootAt(enemy, PlayerGun(0));
         rocket.bulletType = Bullet.BulletType.rocket;
         Engine.Frame();
         Assert.True(bullet == null && rocket == null);
         Assert.Equal(1000 - bullet.HitPoints, enemy.healthPoints);
 
         var emitter = new GameObject("Emitter") { transform = { position = enemy.transform.position - new Vector3(1.5f, 0, 0) } }.transform;
-        var beam = Object.Instantiate(Find<InventoryManager>().guns[2].GetComponent<Gun>().projectileRB.gameObject, emitter.position, Quaternion.identity);
+        var beam = Object.Instantiate(PlayerGun(2).gameObject, emitter.position, Quaternion.identity);
         beam.transform.parent = emitter;
         Do("wait 0.2");
 
@@ -135,7 +133,7 @@ public class EnemyTests : GameTest
         {
             enemy.healthPoints = 2;
             int points = Control.xPoints;
-            ShootAt(enemy, Pistol);
+            ShootAt(enemy, PlayerGun(0));
             Engine.Frame();
             Assert.Equal(2, enemy.healthPoints);
             Assert.True(enemy.isDead);
@@ -177,7 +175,7 @@ public class EnemyTests : GameTest
     public void TheCameraFollowsThePlayerAndShakesWhenHit()
     {
         var camera = Find<CameraControl>().transform;
-        Walk(0, 1, 1, host);
+        Walk(0, 1, 1);
         Do("wait 1");
         Assert.Equal(0f, Vector2.Distance(camera.position, Player.position), 0.01f);
 

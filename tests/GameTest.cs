@@ -5,6 +5,7 @@ using com.unity3d.player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Localization;
 using Object = UnityEngine.Object;
 
 // The game keeps static singletons, so tests run one at a time.
@@ -46,12 +47,22 @@ public abstract class GameTest : IDisposable
         Do("wait 0.1");
     }
 
-    protected static void Walk(float x, float y, float seconds, GameHost host)
-    {
-        host.Execute($"stick {x} {y}");
-        host.Execute("wait " + seconds);
-        host.Execute("stick 0 0");
-    }
+    protected void Walk(float x, float y, float seconds) => Do($"stick {x} {y}", "wait " + seconds, "stick 0 0");
+
+    /// <summary>Walks the stick the length and way of that offset, at the player's speed of 6 a second.</summary>
+    protected void WalkBy(Vector2 way) => Walk(way.x / way.magnitude, way.y / way.magnitude, way.magnitude / 6);
+
+    protected static string State(string animator) => Object.FindObjectsOfType<Animator>().Single(a => a.name == animator).state;
+
+    /// <summary>The projectile of the player's gun of that inventory slot.</summary>
+    protected static Rigidbody2D PlayerGun(int slot) => Object.FindObjectOfType<InventoryManager>().guns[slot].GetComponent<Gun>().projectileRB;
+
+    /// <summary>The projectile of that enemy's gun.</summary>
+    protected static Rigidbody2D GunOf(string enemy) => Enemy(enemy).GetComponentInChildren<EnemyGun>().projectileRB;
+
+    protected static string Line(string key) => Locale.CurrentLanguageStrings[key].Replace("\\n", "\n");
+
+    protected static GameObject Obj(string name) => Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
 
     public virtual void Dispose()
     {

@@ -14,8 +14,8 @@ public class GunTests : GameTest
     [Fact]
     public void FireShootsAPistolBulletTowardTheNearestEnemy()
     {
-        Walk(1, 0, 3.7f, host);
-        Walk(0, 1, 0.5f, host);
+        Walk(1, 0, 3.7f);
+        Walk(0, 1, 0.5f);
 
         Do("hold Fire", "wait 0.1");
 
@@ -80,9 +80,9 @@ public class GunTests : GameTest
     {
         var music = SoundManager.instance.menuMusicSource;
 
-        Walk(1, 0, 3.9f, host);
+        Walk(1, 0, 3.9f);
         Assert.Contains(music.clip, SoundManager.instance.battleMusic);
-        Walk(-1, 0, 4f, host);
+        Walk(-1, 0, 4f);
 
         Assert.Same(SoundManager.instance.ambientSound, music.clip);
         Assert.True(music.isPlaying);

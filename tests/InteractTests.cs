@@ -12,16 +12,13 @@ public class InteractTests : GameTest
         Do("wait 2.5");
     }
 
-    static GameObject Obj(string name) => Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
-    static string Line(string key) => Locale.CurrentLanguageStrings[key].Replace("\\n", "\n");
     static bool SaysOneOf(string prefix) =>
         Locale.CurrentLanguageStrings.Keys.Any(k => k.StartsWith(prefix) && Line(k) == Find<PlayerText>().GetComponent<TextMesh>().text);
 
     /// <summary>Walks in a straight line to x, y and presses Iteract there.</summary>
     void Use(float x, float y, bool press = true)
     {
-        Vector2 way = new Vector2(x, y) - (Vector2)Find<PlayerController>().transform.position;
-        Walk(way.x / way.magnitude, way.y / way.magnitude, way.magnitude / 6, host);
+        WalkBy(new Vector2(x, y) - (Vector2)Find<PlayerController>().transform.position);
         if (press) Do("press Iteract");
     }
 

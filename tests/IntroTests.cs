@@ -13,7 +13,7 @@ public class IntroTests : GameTest
     {
         Do("click MenuScreen.StartNewGame");
         var intro = Find<AutotypeText>().GetComponent<Text>();
-        string full = Locale.CurrentLanguageStrings["cinematic"].Replace("\\n", "\n");
+        string full = Line("cinematic");
 
         Do("wait 2.9");
         Assert.Equal("", intro.text);

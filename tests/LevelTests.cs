@@ -17,7 +17,7 @@ public class LevelTests : GameTest
 
         Assert.Equal("Level2", Control.savedLevel);
         Assert.Contains("\"savedLevel\":\"Level2\"", File.ReadAllText(dataPath + "/playerSettings.dat"));
-        Assert.Equal(Localization.Locale.CurrentLanguageStrings["levelname2"].Replace("\\n", "\n"), Label("LevelName").text);
+        Assert.Equal(Line("levelname2"), Label("LevelName").text);
         Do("wait 7");
         Assert.Null(Label("LevelName"));
     }
@@ -78,7 +78,7 @@ public class LevelTests : GameTest
     public void TheSkipButtonShowsOverSpeechAndHidesIt()
     {
         EnterLevel(3);
-        Walk(-1, 0, 0.7f, host);
+        Walk(-1, 0, 0.7f);
         var speech = Find<PlayerText>();
         Assert.True(speech.textComponent.enabled);
         Assert.True(Level.textSkipButton.activeSelf);

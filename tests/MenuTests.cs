@@ -7,7 +7,6 @@ using Xunit;
 public class MenuTests : GameTest
 {
     static MenuScreen Menu => Find<MenuScreen>();
-    static string State(string panel) => Object.FindObjectsOfType<Animator>().Single(a => a.name == panel).state;
 
     /// <summary>Progress and settings on disk, then the game started again over them.</summary>
     void RestartWithASave(string level = "Level3")

@@ -11,16 +11,16 @@ public class MovingTests : GameTest
     public void TheStickMovesThePlayerAtItsSpeedFacingTheWayItWalks()
     {
         EnterLevel(3);
-        Walk(1, 0, 1, host);
+        Walk(1, 0, 1);
         Assert.InRange(Player.transform.position.x, 5.5f, 6.5f);
         Assert.InRange(Player.transform.position.y, -0.1f, 0.1f);
         Assert.Equal(1f, BodyFacing);
 
-        Walk(0, -1, 0.5f, host);
+        Walk(0, -1, 0.5f);
         Assert.InRange(Player.transform.position.y, -3.3f, -2.7f);
         Assert.Equal(1f, BodyFacing);
 
-        Walk(-1, 0, 0.5f, host);
+        Walk(-1, 0, 0.5f);
         Assert.InRange(Player.transform.position.x, 2.5f, 3.5f);
         Assert.Equal(-1f, BodyFacing);
         Do("wait 0.5");

@@ -66,13 +66,13 @@ public class OptionsTests : GameTest
         Do("click Options.LockJoystick");
         Assert.False(Control.joystickStaysInFixedPosition);
         Assert.Equal("JoystickFree", Icon("Joystick"));
-        Assert.Equal(Localization.Locale.CurrentLanguageStrings["joystickUnpined"].Replace("\\n", "\n"), Description.text);
+        Assert.Equal(Line("joystickUnpined"), Description.text);
         Assert.True(Description.gameObject.activeSelf);
 
         Do("click Options.LockJoystick");
         Assert.True(Control.joystickStaysInFixedPosition);
         Assert.Equal("JoystickLocked", Icon("Joystick"));
-        Assert.Equal(Localization.Locale.CurrentLanguageStrings["joystickPined"].Replace("\\n", "\n"), Description.text);
+        Assert.Equal(Line("joystickPined"), Description.text);
     }
 
     [Fact]

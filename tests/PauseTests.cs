@@ -53,7 +53,7 @@ public class PauseTests : GameTest
         Assert.Equal(150, Control.healthPoints);
         Assert.Equal(199, Control.xPoints);
         Assert.True(Pause.options.buttonDescription.activeInHierarchy);
-        Assert.Equal(Locale.CurrentLanguageStrings["no_points"].Replace("\\n", "\n"), Pause.options.buttonDescription.GetComponent<Text>().text);
+        Assert.Equal(Line("no_points"), Pause.options.buttonDescription.GetComponent<Text>().text);
     }
 
     [Fact]
@@ -75,7 +75,7 @@ public class PauseTests : GameTest
     {
         Do("press Pause", "click PauseScreen.RateUsMenu", "press Pause");
         Assert.Equal(0, Time.timeScale);
-        Assert.Equal("PauseBtnMoveDown", Object.FindObjectsOfType<Animator>().Single(a => a.name == "RateUsBar").state);
+        Assert.Equal("PauseBtnMoveDown", State("RateUsBar"));
 
         Do("click PauseScreen.RateUsNow");
         Assert.Equal(1, Time.timeScale);
@@ -91,7 +91,7 @@ public class PauseTests : GameTest
     public void TheMainMenuQuestionThenYesLoadsTheMainMenu()
     {
         Do("press Pause", "click PauseScreen.MainMenu");
-        Assert.Equal("PauseBtnMoveDown", Object.FindObjectsOfType<Animator>().Single(a => a.name == "QuestionToMenu").state);
+        Assert.Equal("PauseBtnMoveDown", State("QuestionToMenu"));
 
         Do("click PauseScreen.YesToMenu");
 

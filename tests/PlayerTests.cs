@@ -16,8 +16,7 @@ public class PlayerTests : GameTest
     /// <summary>A shot of that enemy's gun, fired from half a unit west of the player.</summary>
     static Bullet ShotFrom(string enemy)
     {
-        var gun = Enemy(enemy).GetComponentInChildren<EnemyGun>();
-        var bullet = Object.Instantiate(gun.projectileRB, Player.transform.position - new Vector3(0.5f, 0, 0), Quaternion.identity);
+        var bullet = Object.Instantiate(GunOf(enemy), Player.transform.position - new Vector3(0.5f, 0, 0), Quaternion.identity);
         Engine.Frame();
         return bullet.GetComponent<Bullet>();
     }

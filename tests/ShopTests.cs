@@ -10,7 +10,6 @@ public class ShopTests : GameTest
 {
     public ShopTests() => EnterLevel();
 
-    static GameObject Obj(string name) => Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
     static string Label(string name) => Obj("ShopPanel").GetComponentsInChildren<Text>().First(t => t.name == name).text;
     static InventoryManager Inventory => Find<InventoryManager>();
 
@@ -42,13 +41,13 @@ public class ShopTests : GameTest
         OpenShop(0);
 
         Do("click GunShopScreen.SelectNextGun", "click GunShopScreen.SelectNextGun");
-        Assert.Equal(Locale.CurrentLanguageStrings["gun_3"].Replace("\\n", "\n"), Label("GunName"));
+        Assert.Equal(Line("gun_3"), Label("GunName"));
         Assert.Equal("500P", Label("Price"));
         Assert.Equal("2", Label("AttackRate"));
         Assert.Equal("3", Label("Damage"));
 
         Do("click GunShopScreen.SelectPrevGun");
-        Assert.Equal(Locale.CurrentLanguageStrings["gun_2"].Replace("\\n", "\n"), Label("GunName"));
+        Assert.Equal(Line("gun_2"), Label("GunName"));
         Assert.Equal("300P", Label("Price"));
         Assert.Equal("1", Label("AttackRate"));
     }

@@ -10,7 +10,6 @@ public class SpeechTests : GameTest
 {
     static PlayerText Text => Find<PlayerText>();
     static bool Shown => Text.textComponent.enabled;
-    static string Line(string key) => Locale.CurrentLanguageStrings[key].Replace("\\n", "\n");
 
     /// <summary>The key of the line on show, if it is one of those starting with prefix.</summary>
     static bool SaysOneOf(string prefix) =>
@@ -59,8 +58,7 @@ public class SpeechTests : GameTest
     public void WalkingOverAGunGivesAPickupLine()
     {
         EnterLevel();
-        var way = new Vector2(18, -6);
-        Walk(way.x / way.magnitude, way.y / way.magnitude, way.magnitude / 6, host);
+        WalkBy(new Vector2(18, -6));
 
         Assert.True(SaysOneOf("john_gf_"));
     }
@@ -71,7 +69,7 @@ public class SpeechTests : GameTest
         EnterLevel();
         var trigger = Find<ScriptTrigger>().gameObject;
 
-        Walk(-1, 0, 0.8f, host);
+        Walk(-1, 0, 0.8f);
         Assert.Equal(Line("john_sc_1"), Text.GetComponent<TextMesh>().text);
         Assert.False(trigger.activeSelf);
 
@@ -85,9 +83,9 @@ public class SpeechTests : GameTest
     public void TheCaptainsLogStartsTheFinalMonologueOnceTheCaptainIsDeadHoldingThePlayerStillAndEndingInTheCredits()
     {
         EnterLevel(17);
-        Walk(0, -1, 1.5f, host);
-        Walk(1, 0, 3.5f, host);
-        Walk(0, 1, 0.5f, host);
+        Walk(0, -1, 1.5f);
+        Walk(1, 0, 3.5f);
+        Walk(0, 1, 0.5f);
         Do("press Iteract", "wait 8.5");
         Assert.False(SaysOneOf("john_sc_fin_"));
 
@@ -95,7 +93,7 @@ public class SpeechTests : GameTest
         Do("wait 0.1", "press Iteract", "wait 0.1");
         var player = Find<PlayerController>().transform;
         var standing = player.position;
-        Walk(1, 0, 1, host);
+        Walk(1, 0, 1);
         Assert.Equal(standing, player.position);
         Do("wait 6.6");
         Assert.False(Shown);

@@ -26,7 +26,7 @@ public class TutorialTests : GameTest
             Assert.False(Shown(control), control);
         Assert.Equal("InGamBtnTopMoveUp", tutorial.buttonsTop.state);
 
-        Object.FindObjectsOfType<Button>().Single(b => b.name == "Close").onClick.Invoke();
+        Do("click Close");
         Assert.Equal(1, Time.timeScale);
     }
 
