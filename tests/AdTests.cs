@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Threading;
 using com.unity3d.player;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 

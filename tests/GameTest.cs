@@ -62,6 +62,14 @@ public abstract class GameTest : IDisposable
 
     protected static string Line(string key) => Locale.CurrentLanguageStrings[key].Replace("\\n", "\n");
 
+    /// <summary>Whether the player's line on show is one of those whose key starts with prefix.</summary>
+    protected static bool SaysOneOf(string prefix)
+    {
+        var text = Find<PlayerText>();
+        return text.textComponent.enabled &&
+            Locale.CurrentLanguageStrings.Keys.Any(k => k.StartsWith(prefix) && Line(k) == text.GetComponent<TextMesh>().text);
+    }
+
     protected static GameObject Obj(string name) => Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
 
     public virtual void Dispose()

@@ -1,5 +1,4 @@
 using System.Linq;
-using Localization;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -11,9 +10,6 @@ public class InteractTests : GameTest
         EnterLevel();
         Do("wait 2.5");
     }
-
-    static bool SaysOneOf(string prefix) =>
-        Locale.CurrentLanguageStrings.Keys.Any(k => k.StartsWith(prefix) && Line(k) == Find<PlayerText>().GetComponent<TextMesh>().text);
 
     /// <summary>Walks in a straight line to x, y and presses Iteract there.</summary>
     void Use(float x, float y, bool press = true)

@@ -1,5 +1,3 @@
-using System.Linq;
-using Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

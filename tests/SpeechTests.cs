@@ -1,6 +1,4 @@
 using System.IO;
-using System.Linq;
-using Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,10 +8,6 @@ public class SpeechTests : GameTest
 {
     static PlayerText Text => Find<PlayerText>();
     static bool Shown => Text.textComponent.enabled;
-
-    /// <summary>The key of the line on show, if it is one of those starting with prefix.</summary>
-    static bool SaysOneOf(string prefix) =>
-        Shown && Locale.CurrentLanguageStrings.Keys.Any(k => k.StartsWith(prefix) && Line(k) == Text.GetComponent<TextMesh>().text);
 
     [Fact]
     public void WithNoEnemyAroundAnIdleLineComesNineSecondsIn()
